@@ -542,7 +542,7 @@ namespace BlankApp.Common
             // twelve regular outputs. This decoder is the only one here that writes them.
             var EQNumber = 20;
             var index = 0;
-            var value = 0;
+            ushort value = 0;
             index = 0;
             value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
             OutPutParameters[switch_num].MusicVolume = value;
@@ -605,16 +605,16 @@ namespace BlankApp.Common
                 AllEQParam[EQNumber].GFQT[j].PEQ_T = (dataList[index + 1] << 8 | dataList[index]);
 
                 index = 36 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].Freq = ValuesTab.FreqTable[value] / 10.0f;//频响
                 index = 38 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].Gain = (float)ValuesTab.EQ_GainTab[value];//增益
                 index = 40 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].QValue = (float)ValuesTab.EQ_QTab[value];
                 index = 42 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].SValue = (float)ValuesTab.EQ_QTab[value];
 
             }
@@ -631,7 +631,7 @@ namespace BlankApp.Common
             // holds only while the output channels resolve to 8 through 19.
             var EQNumber = (int)audioChannels;
             var index = 0;
-            var value = 0;
+            ushort value = 0;
             index = 0;
             // Offsets 0 to 19 hold five volume and phase pairs for music, direct sound, echo A,
             // echo B and reverb. Each is kept as a raw word.
@@ -710,16 +710,16 @@ namespace BlankApp.Common
                 AllEQParam[EQNumber].GFQT[j].PEQ_T = (dataList[index + 1] << 8 | dataList[index]);
 
                 index = 44 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].Freq = ValuesTab.FreqTable[value] / 10.0f;//频响
                 index = 46 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].Gain = (float)ValuesTab.EQ_GainTab[value];//增益
                 index = 48 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].QValue = (float)ValuesTab.EQ_QTab[value];
                 index = 50 + (j * 10);
-                value = (dataList[index + 1] << 8 | dataList[index]);
+                value = (ushort)(dataList[index + 1] << 8 | dataList[index]);
                 AllEQParam[EQNumber].GFQT[j].SValue = (float)ValuesTab.EQ_QTab[value];
 
             }

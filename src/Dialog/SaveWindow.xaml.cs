@@ -12,7 +12,6 @@ using System.Windows.Input;
 using Telerik.Windows.DragDrop;
 using MaterialDesignThemes.Wpf;
 using Prism.DryIoc;
-using BlankApp.Services;
 using System.IO;
 using BlankApp.Common;
 using System.Linq;

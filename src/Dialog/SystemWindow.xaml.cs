@@ -5,8 +5,6 @@
  * SysPanel event.
  */
 using BlankApp.Common;
-using BlankApp.Services;
-using BlankApp.Utility;
 using BlankApp.ViewModels;
 using Prism.DryIoc;
 using Prism.Events;

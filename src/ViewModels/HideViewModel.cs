@@ -733,9 +733,9 @@ namespace BlankApp.ViewModels
             //检查是否有选中数据
             if (!DataGridItemSource.Any(t => t.IsSelected == true))
             {
-                string title1 = NLogConfig.Lang == 0 ? "请先选中需要加载的数据！！！" : "Please select the data to be loaded first!";
+                string message = NLogConfig.Lang == 0 ? "请先选中需要加载的数据！！！" : "Please select the data to be loaded first!";
                 string title2 = NLogConfig.Lang == 0 ? "错误！！！" : "Error";
-                MaterialMessageBox.ShowError(title1, title2);
+                MaterialMessageBox.ShowError(message, title2);
                 return;
             }
 
