@@ -1,7 +1,7 @@
 /*
  * Gives a view the shared instance of a type from the application's container, so that a page or
  * panel binds to the same view model as the rest of the program:
- * DataContext="{common:Resolve vm:MugViewModel}".
+ * DataContext="{common:Resolve {x:Type vm:MugViewModel}}".
  */
 using Prism.Ioc;
 using System;

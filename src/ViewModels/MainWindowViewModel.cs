@@ -95,9 +95,11 @@ namespace BlankApp.ViewModels
 
         public MainWindowViewModel(IEventAggregator eventAggregator, BlankApp.Service.ISoundCaptureSerive soundCaptureSerive)
         {
-            // Nine entries are needed because Select and Configure index this list directly by
-            // Num, which runs up to 8.
+            // Eleven entries are needed because Select and Configure index this list directly by
+            // Num, which runs up to 10.
             MenuModelsVisibility = new ObservableCollection<Visibility>() {
+                Visibility.Hidden,
+                Visibility.Hidden,
                 Visibility.Hidden,
                 Visibility.Hidden,
                 Visibility.Hidden,
@@ -132,12 +134,19 @@ namespace BlankApp.ViewModels
                     MenuCurrentSelectModel = MenuModels.FirstOrDefault(t => t.ModedulName.Contains(BeforeSelectModelStr));
                 }
             });
+            // The typed manager password decides what the hidden page shows.
             EnterKeyPressedCommand = new DelegateCommand(() =>
             {
-               
+                GlobalParameter.Instance.HideModeString = ManagerPasswprd;
             });
             // Each CloseDialogEvent restores the last page selection whatever string it carries.
             eventAggregator.GetEvent<CloseDialogEvent>().Subscribe(CloseDialog);
+            // The device's view flags, read at connect, show or hide the hidden and recording pages.
+            DataHandler.FinishInitEvent += (s, e) =>
+            {
+                MenuModels.First(t => t.NameSpace == "HideView").Visibility = GlobalParameter.Instance.IsShowHiddenView == 1 ? Visibility.Visible : Visibility.Collapsed;
+                MenuModels.First(t => t.NameSpace == "RecordingScoringView").Visibility = GlobalParameter.Instance.IsShowRecordingScoringView == 1 ? Visibility.Visible : Visibility.Collapsed;
+            };
             // After a load, the open page is asked to refresh by republishing the current menu,
             // except while System is selected. This uses MenuCurrentSelectModel, which
             // CreateMenuBar sets.
@@ -202,17 +211,18 @@ namespace BlankApp.ViewModels
                 _SaveWindow.Close();
             }
             string option = model.ToString();
-            // Menus with Num below 6 are pages shown in the main window, and Aux (Num 4) is
-            // matched by name as well. Menus with Num 6 to 8 fall through to the dialog branches.
-            if (MenuCurrentSelectModel.Num < 6 || option.Contains("Aux"))
+            // Menus with Num below 6 or above 8 are pages shown in the main window, and Aux (Num
+            // 4) is matched by name as well. Menus with Num 6 to 8 fall through to the dialog
+            // branches.
+            if (MenuCurrentSelectModel.Num < 6 || MenuCurrentSelectModel.Num > 8 || option.Contains("Aux"))
             {
                 if (option.Contains("Aux"))
                 {
                     MenuCurrentSelectModel = MenuModels.FirstOrDefault(t => t.ModedulName.Contains("Aux"));
                 }
                 BeforeSelectModelStr = option;
-                // Only slots 0 to 7 are reset before the chosen slot is shown.
-                for (int i = 0; i <= 7; i++)
+                // Every slot is reset before the chosen slot is shown.
+                for (int i = 0; i < MenuModelsVisibility.Count; i++)
                 {
                     MenuModelsVisibility[i] = Visibility.Hidden;
                 }
@@ -301,6 +311,9 @@ namespace BlankApp.ViewModels
             // when the key is missing, so the title is then null.
             MenuModels.Add(new MenuModel { Num = 4, Title = Application.Current.TryFindResource("Aux") as string, NameSpace = "SettingView", ModedulName = "Aux" });
             MenuModels.Add(new MenuModel { Num = 5, Title = Application.Current.TryFindResource("Help") as string, NameSpace = "HelpView", ModedulName = "Help" });
+            // The hidden and recording pages are listed only while the device reports them shown.
+            MenuModels.Add(new MenuModel { Num = 9, Title = "HIDE", NameSpace = "HideView", ModedulName = "Hide", Visibility = Visibility.Collapsed });
+            MenuModels.Add(new MenuModel { Num = 10, Title = "REC", NameSpace = "RecordingScoringView", ModedulName = "RecordingScoring", Visibility = Visibility.Collapsed });
 
             // Music becomes the starting selection and is published so its page loads its
             // parameters.

@@ -1,8 +1,9 @@
 /*
- * Stand-in for Telerik's DragDropManager: the attached Drop and DragInitialize handlers that a
- * view wires in XAML. A drop handler makes the element accept drops and receives each WPF drop;
- * a drag-initialize handler is called once the left button has been pressed on the element and
- * the pointer has moved past the system drag distance, and then starts the drag itself.
+ * Stand-in for Telerik's DragDropManager: the attached Drop and DragInitialize routed events that a
+ * view wires in XAML. Each WPF drop raises Drop once, on the innermost element under the pointer,
+ * and it bubbles to the handler; the element needs AllowDrop. DragInitialize is raised, on the
+ * element pressed, once the left button is held and the pointer has moved past the system drag
+ * distance; its handler starts the drag itself.
  */
 using System;
 using System.Windows;
@@ -10,24 +11,22 @@ using System.Windows.Input;
 
 namespace Telerik.Windows.DragDrop
 {
-    public class DragEventArgs : EventArgs
+    public class DragEventArgs : RoutedEventArgs
     {
         public object Data { get; }
 
-        public DragEventArgs(object data)
+        public DragEventArgs(object data) : base(DragDropManager.DropEvent)
         {
             Data = data;
         }
     }
 
-    public class DragInitializeEventArgs : EventArgs
+    public class DragInitializeEventArgs : RoutedEventArgs
     {
         public DragDropEffects AllowedEffects { get; set; }
-        public object OriginalSource { get; }
 
-        public DragInitializeEventArgs(object originalSource)
+        public DragInitializeEventArgs() : base(DragDropManager.DragInitializeEvent)
         {
-            OriginalSource = originalSource;
         }
     }
 
@@ -37,27 +36,62 @@ namespace Telerik.Windows.DragDrop
 
     public static class DragDropManager
     {
+        public static readonly RoutedEvent DropEvent =
+            EventManager.RegisterRoutedEvent("Drop", RoutingStrategy.Bubble, typeof(DragEventHandler), typeof(DragDropManager));
+        public static readonly RoutedEvent DragInitializeEvent =
+            EventManager.RegisterRoutedEvent("DragInitialize", RoutingStrategy.Bubble, typeof(DragInitializeEventHandler), typeof(DragDropManager));
+
+        private static EventArgs lastEvent;
+        private static UIElement pressed;
+        private static Point start;
+
+        static DragDropManager()
+        {
+            EventManager.RegisterClassHandler(typeof(UIElement), UIElement.DropEvent, new System.Windows.DragEventHandler((s, e) =>
+            {
+                if (First(e)) ((UIElement)s).RaiseEvent(new DragEventArgs(e.Data));
+            }), true);
+            EventManager.RegisterClassHandler(typeof(UIElement), UIElement.MouseDownEvent, new MouseButtonEventHandler((s, e) =>
+            {
+                if (!First(e) || e.ChangedButton != MouseButton.Left) return;
+                pressed = (UIElement)s;
+                start = e.GetPosition(pressed);
+            }), true);
+            EventManager.RegisterClassHandler(typeof(UIElement), UIElement.MouseMoveEvent, new MouseEventHandler((s, e) =>
+            {
+                if (!First(e) || pressed == null) return;
+                if (e.LeftButton != MouseButtonState.Pressed)
+                {
+                    pressed = null;
+                    return;
+                }
+                Vector moved = e.GetPosition(pressed) - start;
+                if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance) return;
+                UIElement source = pressed;
+                pressed = null;
+                source.RaiseEvent(new DragInitializeEventArgs());
+            }), true);
+        }
+
+        /// <summary>
+        /// True the first time a bubbling event instance reaches a class handler, that is, on its
+        /// innermost element.
+        /// </summary>
+        private static bool First(EventArgs e)
+        {
+            if (ReferenceEquals(e, lastEvent)) return false;
+            lastEvent = e;
+            return true;
+        }
+
         public static void AddDropHandler(DependencyObject element, DragEventHandler handler)
         {
-            UIElement target = (UIElement)element;
-            target.AllowDrop = true;
-            target.Drop += (s, e) => handler(s, new DragEventArgs(e.Data));
+            ((UIElement)element).AddHandler(DropEvent, handler);
         }
 
         public static void AddDragInitializeHandler(DependencyObject element, DragInitializeEventHandler handler)
         {
-            UIElement source = (UIElement)element;
-            Point? start = null;
-            source.PreviewMouseLeftButtonDown += (s, e) => start = e.GetPosition(source);
-            source.PreviewMouseLeftButtonUp += (s, e) => start = null;
-            source.PreviewMouseMove += (s, e) =>
-            {
-                if (start == null || e.LeftButton != MouseButtonState.Pressed) return;
-                Vector moved = e.GetPosition(source) - start.Value;
-                if (Math.Abs(moved.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(moved.Y) < SystemParameters.MinimumVerticalDragDistance) return;
-                start = null;
-                handler(source, new DragInitializeEventArgs(e.OriginalSource));
-            };
+            ((UIElement)element).AddHandler(DragInitializeEvent, handler);
         }
     }
 }
