@@ -60,7 +60,8 @@ namespace BlankApp.Common
                 AudioChannels Module = (AudioChannels)packet[1];
                 byte registerAddress = packet[2];
                 byte[] packetSource = packet.Skip(3).ToArray();
-                // Only read replies are handled; packets with any other method are dropped.
+                // Read replies are handled and acknowledgements of PC data writes are counted;
+                // other packets are dropped.
                 if (method == ReadWriteEnums.ReadCtl)
                 {
 
@@ -272,6 +273,11 @@ namespace BlankApp.Common
                         default:
                             break;
                     }
+                }
+                // Each acknowledged PC data write is one step of the download progress.
+                else if (Module == AudioChannels.DeviceSettings && (SystemEnums)registerAddress == SystemEnums.DownPCDataToDevice)
+                {
+                    GlobalParameter.Instance.PcDownLoadProgres++;
                 }
             }));
         }
