@@ -1,8 +1,11 @@
 /*
  * One output channel's mix and dynamics, as decoded from its block (GlobalParameter.DataOutPutInit):
- * the volume and phase of each source mixed into it, mute, delay, limiter, the karaoke/dance mode
- * and the L/R link. The raw words the device holds are ushort; phases and modes are small ints.
+ * the volume and phase of each source mixed into it, mute, delay and limiter. The karaoke/dance mode
+ * and the L/R link are the output page's own state, set from MusicParameters, so copying a stored
+ * slot leaves them alone. The raw words the device holds are ushort; phases and modes are small ints.
  */
+using BlankApp.Attribute;
+
 namespace BlankApp.Models
 {
     public class OutPutModel : BaseModel
@@ -185,6 +188,7 @@ namespace BlankApp.Models
         /// 0 karaoke, 1 dance.
         /// </summary>
         private int outPutMode;
+        [DoNotCopy]
         public int OutPutMode
         {
             get { return outPutMode; }
@@ -197,6 +201,7 @@ namespace BlankApp.Models
         /// 1 while the L/R pair is linked.
         /// </summary>
         private int outPutStereoSync;
+        [DoNotCopy]
         public int OutPutStereoSync
         {
             get { return outPutStereoSync; }
