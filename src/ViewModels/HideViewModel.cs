@@ -649,7 +649,7 @@ namespace BlankApp.ViewModels
                 LoadPcLists.Remove(item);
                 ushort[] data = new ushort[1] { (ushort)item.FileMode };
                 GlobalParameter.Instance.CurrentHideMode = item.FileMode;
-                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.LoadDeviceMode, data);
+                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.HideLoadDeviceMode, data);
                 await Task.Delay(500);
 
                 string loadModeFilePath = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HintMode"), item.FileName + ".h1EQdat");
