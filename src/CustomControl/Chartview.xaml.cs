@@ -257,9 +257,9 @@ namespace BlankApp.CustomControl
                 return;
             }
             Point[] outpoint = new Point[stripCount];
-            // Hz per spectrum bin, with the bins treated as spanning 0..22050 Hz. Both operands
-            // are int, so the quotient is whole; for example, 441 bins give 50 Hz per bin.
-            double comparison = 22050 / spectrumData.Length;
+            // Hz per spectrum bin, with the bins treated as spanning 0..22050 Hz; for example,
+            // 441 bins give 50 Hz per bin and 1024 bins about 21.5 Hz.
+            double comparison = 22050.0 / spectrumData.Length;
             for (int i = 0; i < stripCount; i++)
             {
 
@@ -273,7 +273,7 @@ namespace BlankApp.CustomControl
                 int leftcomparsion = (int)Math.Round(amplitudeleftLoaction / comparison);
                 int rightcomparsion = (int)Math.Round(amplituderightLoaction / comparison);
 
-                int serial = leftcomparsion;
+                int serial = Math.Min(leftcomparsion, spectrumData.Length - 1);
                 if (leftcomparsion > spectrumData.Length - 1)
                 {
                     leftcomparsion = spectrumData.Length - 1;

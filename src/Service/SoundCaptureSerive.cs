@@ -3,8 +3,8 @@
  * samples to a Visualizer and publishes a smoothed spectrum through the Prism event aggregator.
  * Two 30 ms timers run apart from each other: one pulls the spectrum and blends it into
  * spectrumData, the other publishes spectrumData tagged with ModuleName. Start builds the capture
- * and timers, Pause halts both but keeps them, ReStart resumes them, and Stop disposes the timers
- * and clears the state.
+ * and timers (releasing an earlier capture), Pause halts both but keeps them, ReStart resumes them,
+ * and Stop disposes the timers and clears the state.
  */
 using System;
 using System.Collections.Generic;
@@ -36,7 +36,8 @@ namespace BlankApp.Service
         private System.Threading.Timer drawingTimer;
         /// <summary>
         /// Shared by the two timer callbacks on thread-pool threads. It is null until the first
-        /// spectrum and is reset by Pause and Stop, so the next spectrum is taken as is.
+        /// spectrum and is reset by Pause and Stop, so the next spectrum is taken as is; each
+        /// callback reads it once into a local, so a reset during a callback cannot reach it.
         /// </summary>
         private double[] spectrumData;
         private MMDeviceEnumerator enumerator;
@@ -49,14 +50,15 @@ namespace BlankApp.Service
         private void DrawingTimer_Tick(object state)
         {
             // 将数据发送出去
-            if (spectrumData == null) return;
+            double[] data = spectrumData;
+            if (data == null) return;
             // Each tick publishes the same array object, which the data timer keeps blending in
             // place.
             Aggregator.GetEvent<UpdateSoundViewEvent>().Publish(
                 new SoundModel()
                 {
                     ModuleName = this.ModuleName,
-                    SoundSources = spectrumData
+                    SoundSources = data
                 }
             );
         }
@@ -70,16 +72,17 @@ namespace BlankApp.Service
             for (int i = 0; i < count; ++i)
                 values[i] = BitConverter.ToSingle(e.Buffer, i * 4);
 
-            visualizer.PushSampleData(values);            
+            visualizer?.PushSampleData(values);            
         }
 
         private void DataTimer_Tick(object state)
         {
             if (state != null) return;
-            double[] NewData = visualizer.GetSpectrumData();
+            double[] NewData = visualizer?.GetSpectrumData();
             if (NewData == null) return;
             NewData = Visualizer.MakeSmooth(NewData, 2);
-            if (spectrumData == null)
+            double[] oldData = spectrumData;
+            if (oldData == null)
             {
                 // 如果是第一次，直接使用
                 spectrumData = NewData;
@@ -89,12 +92,12 @@ namespace BlankApp.Service
                 // 通过和老的数据插值实现平滑
                 for (int i = 0; i < NewData.Length; ++i)
                 {
-                    double oldValue = spectrumData[i];
+                    double oldValue = oldData[i];
                     double newValue = NewData[i];
                     // Each tick moves 40% of the way to the new value: old 10 and new 20 give 14,
                     // so peaks rise and fall over several ticks instead of jumping.
                     double lerpValue = oldValue + (newValue - oldValue) * 0.4f;
-                    spectrumData[i] = lerpValue;
+                    oldData[i] = lerpValue;
                 }
             }
         }
@@ -102,6 +105,9 @@ namespace BlankApp.Service
         public void Start()
         {
             // 获取默认的音频采集设备
+            // A capture kept by Stop, or one still running, is released before it is replaced.
+            capture?.Dispose();
+            enumerator?.Dispose();
             enumerator = new MMDeviceEnumerator();
             MMDevice device = enumerator.GetDefaultAudioEndpoint(DataFlow.Capture, Role.Multimedia);
 
@@ -127,7 +133,7 @@ namespace BlankApp.Service
 
         public void Stop()
         {
-            // The capture object is kept; a later Start replaces it with a new one.
+            // The capture object is kept; a later Start disposes it and builds a new one.
             capture?.StopRecording();
             if (dataTimer != null)
             {
@@ -156,13 +162,14 @@ namespace BlankApp.Service
             capture?.StopRecording();
             if (dataTimer != null) dataTimer.Change(Timeout.Infinite, Timeout.Infinite);
             if (drawingTimer != null) drawingTimer.Change(Timeout.Infinite, Timeout.Infinite);
-            // Before clearing spectrumData, Pause publishes the last spectrum with an empty
-            // ModuleName.
-            Aggregator.GetEvent<UpdateSoundViewEvent>().Publish(new SoundModel()
-            {
-                ModuleName = string.Empty,
-                SoundSources = spectrumData
-            });
+            // Before clearing spectrumData, Pause publishes the last spectrum, if there is one,
+            // with an empty ModuleName.
+            if (spectrumData != null)
+                Aggregator.GetEvent<UpdateSoundViewEvent>().Publish(new SoundModel()
+                {
+                    ModuleName = string.Empty,
+                    SoundSources = spectrumData
+                });
             spectrumData = null;
             IsPause = true;
         }
