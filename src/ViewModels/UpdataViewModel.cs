@@ -140,7 +140,9 @@ namespace BlankApp.ViewModels
                     return;
                 }
                 shouldStopSending = false;
-                // TryOpen leaves hidStream null on failure, which the next check handles.
+                // The stream already open is released, which also ends its reader. TryOpen leaves
+                // hidStream null on failure, which the next check handles.
+                hidStream?.Dispose();
                 device.TryOpen(out hidStream);
                 if (hidStream != null)
                 {
@@ -157,6 +159,7 @@ namespace BlankApp.ViewModels
             if (device == null) return;
             shouldStopSending = false;
             device.TryOpen(out hidStream);
+            if (hidStream == null) return;
             hidStream.ReadTimeout = Timeout.Infinite;
             {
                 string command = "ZC_HID_READ_CORE_VERSIONS";
@@ -277,12 +280,13 @@ namespace BlankApp.ViewModels
             switch (str)
             {
                 case "Refresh":
-                    // A new reader starts only when the previous loop has stopped, so two readers
-                    // never call Read on the same stream.
+                    // A new reader starts only when the previous loop has ended; one still blocked
+                    // in Read goes on once the flag is cleared, so two readers never share the
+                    // stream.
                     if (shouldStopSending)
                     {
                         shouldStopSending = false;
-                        ReceiveTask = Task.Run(ReceiveFrames);
+                        if (ReceiveTask == null || ReceiveTask.IsCompleted) ReceiveTask = Task.Run(ReceiveFrames);
                     }
                     // The state stays unlinked until the version reply arrives and ProcessPacket
                     // sets it back to linked.
@@ -484,9 +488,10 @@ namespace BlankApp.ViewModels
                             else
                             {
                                 // Progress follows the block index and not single items. Example:
-                                // while block 1 of 3 is sent, 1 / 2 * 100 gives "50.0%".
+                                // while block 1 of 3 is sent, 1 / 2 * 100 gives "50.0%". A one-block
+                                // file has Maximum 0, and its only block reads 100%.
                                 ProgressBarValue = CurrentPacketNum;
-                                double plan = ((double)ProgressBarValue / Maximum) * 100;
+                                double plan = Maximum == 0 ? 100 : ((double)ProgressBarValue / Maximum) * 100;
                                 Plan = $"{plan:F1}%";   
                                 infoW = 0;
                                 sendBuffer.TryDequeue(out data);
