@@ -1449,12 +1449,11 @@ namespace BlankApp.Common
                 // 防止数组越界
                 if (lowerIndex >= 0 && upperIndex < Table.Length)
                 {
-                    // Neighbours are divided by 10 and truncated to whole units before comparing,
-                    // so an entry of 1239 compares as 123. In the example, 20 and 25 against 23
-                    // give distances 3 and 2, so index 1 wins. Equal distances also pick the upper
-                    // index.
-                    int lowerValue = (int)(Table[lowerIndex] / 10.0);
-                    int upperValue = (int)(Table[upperIndex] / 10.0);
+                    // Neighbours are divided by 10 before comparing, so an entry of 1239 compares
+                    // as 123.9. In the example, 20 and 25 against 23 give distances 3 and 2, so
+                    // index 1 wins. Equal distances also pick the upper index.
+                    double lowerValue = Table[lowerIndex] / 10.0;
+                    double upperValue = Table[upperIndex] / 10.0;
 
                     // 选择距离最近的值的索引
                     if (Math.Abs(lowerValue - uiValue) < Math.Abs(upperValue - uiValue))

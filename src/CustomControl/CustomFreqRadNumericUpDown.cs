@@ -4,8 +4,8 @@
  * buttons all work the same way: they pass the current value and the table to
  * GlobalParameter.Instance.FindClosestIndex, then set Value to the neighbouring entry divided by
  * 10, so table entries are kept in tenths of the shown value. Every path reads Value.Value, so the
- * control must already hold a value before any step. After a step the event is marked handled, and
- * focus is cleared and then returned to this control.
+ * control must already hold a value before any step; keys pressed on an empty box pass through.
+ * After a step the event is marked handled, and focus is cleared and then returned to this control.
  */
 using BlankApp.Common;
 using System.Linq;
@@ -97,6 +97,8 @@ namespace BlankApp.CustomControl
         private void CustomFreqRadNumericUpDown_KeyDown(object sender, KeyEventArgs e)
         {
             RadNumericUpDown numUpDown = (RadNumericUpDown)sender;
+            // A cleared box has no value to step from; its keys reach the base control as usual.
+            if (numUpDown.Value == null) return;
             int index = GlobalParameter.Instance.FindClosestIndex((float)(numUpDown.Value.Value), ValuesTab.FreqTable);
 
            

@@ -22,9 +22,9 @@ namespace BlankApp.CustomControl
             {
                 tickNum--;
             }
-            // A count of -1 comes from some ranges where Maximum is below Minimum, and then
-            // nothing is drawn.
-            if (-1 == tickNum)
+            // A count of 0 or less comes from Maximum equal to Minimum and from some ranges where
+            // Maximum is below Minimum, and then nothing is drawn.
+            if (tickNum <= 0)
             {
                 return;
             }

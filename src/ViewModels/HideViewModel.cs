@@ -603,9 +603,11 @@ namespace BlankApp.ViewModels
                 }
                 catch (Exception exc)
                 {
-                    // A failure re-enables the edit handlers, hides the loading view with a
-                    // failure message and logs the exception.
+                    // A failure re-enables the edit handlers, ends the load with its queue emptied,
+                    // hides the loading view with a failure message and logs the exception.
                     IsChanged = true;
+                    GlobalParameter.Instance.IsLoadHidePC = false;
+                    LoadPcLists.Clear();
                     string title1 = NLogConfig.Lang == 0 ? "加载隐藏PC数据失败" : "Failed to load PC data.";
                     Aggregator.GetEvent<UpdataDeviceEvent>().Publish(new PCLoadMode { IsShow = false, Message = title1 });
                     App.logger.Error(exc, "加载隐藏PC数据失败");
@@ -858,8 +860,10 @@ namespace BlankApp.ViewModels
         /// </summary>
         private void SaveMode()
         {
-            // IsChanged is off while the combo entry is replaced, so ModeComboxChanged does not
-            // overwrite ModeName. ModeIndex is then set back to the renamed slot.
+            // With no name or no slot selected nothing is saved. IsChanged is off while the combo
+            // entry is replaced, so ModeComboxChanged does not overwrite ModeName. ModeIndex is
+            // then set back to the renamed slot.
+            if (string.IsNullOrEmpty(ModeName) || -1 == ModeIndex) return;
             IsChanged = false;
             SendHideMode(ModeName, ModeIndex);
             ModeIndex = beforeIndex;
@@ -875,7 +879,9 @@ namespace BlankApp.ViewModels
         private void LoadMode()
         {
             // Asks the device for a stored mode's hidden data. CurrentHideMode is recorded even
-            // when offline, but the requests go out only when online.
+            // when offline, but the requests go out only when online; with no slot selected
+            // nothing happens.
+            if (-1 == ModeIndex) return;
             GlobalParameter.Instance.CurrentHideMode = ModeIndex;
             if (CommunicationFactory.communication.IsOnline)
             {

@@ -1517,14 +1517,14 @@ namespace BlankApp.ViewModels
                     list1Index = OutPutParameters.OutPutMode == 0 ? CurrentModel.Num : CurrentModel.Num + 1;
 
                     // LeftSurround pairs slot 4 with 6 in mode 0 and slot 5 with 7 in mode 1.
-                    // RightSurround pairs slot 6 with 4 in mode 0.
+                    // RightSurround pairs slot 6 with 4 in mode 0 and slot 7 with 5 in mode 1.
                     if (OutPutParameters.OutPutStereoSync == 0 && CurrentModel.NameSpace.Contains("LeftSurround"))
                     {
                         list2Index = OutPutParameters.OutPutMode == 0 ? CurrentModel.Num + 2 : CurrentModel.Num + 3;
                     }
                     else if (OutPutParameters.OutPutStereoSync == 0 && CurrentModel.NameSpace.Contains("RightSurround"))
                     {
-                        list2Index = OutPutParameters.OutPutMode == 0 ? CurrentModel.Num - 2 : CurrentModel.Num - 3;
+                        list2Index = OutPutParameters.OutPutMode == 0 ? CurrentModel.Num - 2 : CurrentModel.Num - 1;
                     }
 
                     break;

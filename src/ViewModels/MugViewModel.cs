@@ -424,8 +424,9 @@ namespace BlankApp.ViewModels
         }
         /// <summary>
         /// Reloads every control from GlobalParameter with IsChanged false, so controls whose bound
-        /// commands fire during the reload send nothing. The shelf and bypass values always come
-        /// from channel 0, and the per-input volume is loaded only for inputs 3 to 5.
+        /// commands fire during the reload send nothing. The shelf values always come from channel
+        /// 0, the bypass from the link mode's channel (1 in mode 2), and the per-input volume is
+        /// loaded only for inputs 3 to 5.
         /// </summary>
         private void UpdateControlRegion(MenuModel obj)
         {
@@ -452,7 +453,7 @@ namespace BlankApp.ViewModels
             EQParam.HType = GlobalParameter.Instance.AllEQParam[0].HType;
             EQParam.L_VAL = GlobalParameter.Instance.AllEQParam[0].L_VAL;
             EQParam.LType = GlobalParameter.Instance.AllEQParam[0].LType;
-            EQParam.ByBass = GlobalParameter.Instance.AllEQParam[0].ByBass;
+            EQParam.ByBass = GlobalParameter.Instance.AllEQParam[MusicParameters.MusicStereoSync == 2 ? 1 : 0].ByBass;
             IsVisibility = GlobalParameter.Instance.LRIndependent;
             MusicParameters.InputGain = GlobalParameter.Instance.MusicParameters.InputGain;
             switch (MusicParameters.MusicInputChoice)
@@ -567,6 +568,7 @@ namespace BlankApp.ViewModels
         /// </summary>
         private void MusicStereoSync()
         {
+            if (!IsChanged) return;
             IsChanged = false;
 
 

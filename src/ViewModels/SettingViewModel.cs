@@ -1686,11 +1686,12 @@ namespace BlankApp.ViewModels
         {
             // After a type change the Q slider reloads from the cache slot the new type uses:
             // SValue for types 2 and 3, QValue otherwise. Switching from 0 to 3 and back therefore
-            // restores each value. The type number itself is sent as id 1 + 5n.
+            // restores each value. The type is cached and its number sent as id 1 + 5n.
             if (obj == null || !IsChanged) { return; }
             int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
             byte ParameterId = (byte)(1 + (byte)(PEQ_N * 5));
             byte ChannelEnums = 21;
+            GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].PEQ_T = MusicEQParam.GFQT[PEQ_N].PEQ_T;
             if (3 == MusicEQParam.GFQT[PEQ_N].PEQ_T || 2 == MusicEQParam.GFQT[PEQ_N].PEQ_T)
             {
                 MusicEQParam.GFQT[PEQ_N].QValue = GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].SValue;
@@ -1865,12 +1866,13 @@ namespace BlankApp.ViewModels
         /// <param name="obj"></param>
         private void MicPEQ_TChanged(object obj)
         {
-            // Reloads the Q slider from the slot the new type uses and sends the type as id 16 +
-            // 5n; point 0 uses id 16.
+            // Caches the type in AllEQParam[22], reloads the Q slider from the slot the new type
+            // uses and sends the type as id 16 + 5n; point 0 uses id 16.
             if (obj == null || !IsChanged) { return; }
             int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
             byte ParameterId = (byte)(16 + (byte)(PEQ_N * 5));
             byte ChannelEnums = 21;
+            GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].PEQ_T = MicEQParam.GFQT[PEQ_N].PEQ_T;
             if (3 == MicEQParam.GFQT[PEQ_N].PEQ_T || 2 == MicEQParam.GFQT[PEQ_N].PEQ_T)
             {
                 MicEQParam.GFQT[PEQ_N].QValue = GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].SValue;
@@ -2191,8 +2193,9 @@ namespace BlankApp.ViewModels
         private void StartupVolumeChanged(object obj)
         {
             // Startup volume ids on channel 25 are 6 for Mic, 7 for Music and 8 for Effect. A
-            // value at or above the max is set to the max, and the method returns before caching
-            // or sending. For example, max 80 with startup 85 leaves 80 on the page.
+            // value above the max is set to the max, and the method returns before caching or
+            // sending; a value equal to the max is cached and sent. For example, max 80 with
+            // startup 85 leaves 80 on the page.
             if (!IsChanged) { return; }
             IsChanged = false;
             string type = obj.ToString();
@@ -2202,7 +2205,7 @@ namespace BlankApp.ViewModels
             switch (type)
             {
                 case "Music":
-                    if (SysVolumeParameters.MusicStartupVolume >= SysVolumeParameters.MusicMaxVolume)
+                    if (SysVolumeParameters.MusicStartupVolume > SysVolumeParameters.MusicMaxVolume)
                     {
                         SysVolumeParameters.MusicStartupVolume = SysVolumeParameters.MusicMaxVolume;
                         IsChanged = true;
@@ -2213,7 +2216,7 @@ namespace BlankApp.ViewModels
                     data = SysVolumeParameters.MusicStartupVolume;
                     break;
                 case "Mic":
-                    if (SysVolumeParameters.MicrophoneStartupVolume >= SysVolumeParameters.MicrophoneMaxVolume)
+                    if (SysVolumeParameters.MicrophoneStartupVolume > SysVolumeParameters.MicrophoneMaxVolume)
                     {
                         SysVolumeParameters.MicrophoneStartupVolume = SysVolumeParameters.MicrophoneMaxVolume;
                         IsChanged = true;
@@ -2224,7 +2227,7 @@ namespace BlankApp.ViewModels
                     data = SysVolumeParameters.MicrophoneStartupVolume;
                     break;
                 case "Effect":
-                    if (SysVolumeParameters.SoundEffectStartupVolume >= SysVolumeParameters.SoundEffectMaxVolume)
+                    if (SysVolumeParameters.SoundEffectStartupVolume > SysVolumeParameters.SoundEffectMaxVolume)
                     {
                         SysVolumeParameters.SoundEffectStartupVolume = SysVolumeParameters.SoundEffectMaxVolume;
                         IsChanged = true;
@@ -2448,11 +2451,11 @@ namespace BlankApp.ViewModels
         /// <summary>
         /// Sends the typed name for ModeIndex, then resets ModeIndex from beforeIndex and makes it
         /// the current user mode. IsChanged is false during this, so ModeComboxChanged does not
-        /// overwrite ModeName. With an empty name SendMode does nothing, so ModeIndex returns to
-        /// the last saved index (0 before any save). The success message appears in every case.
+        /// overwrite ModeName. With an empty name or no selected mode nothing is saved.
         /// </summary>
         private void SaveMode()
         {
+            if (string.IsNullOrEmpty(ModeName) || -1 == ModeIndex) return;
             IsChanged = false;
             SendMode(ModeName, ModeIndex);
 
@@ -2513,10 +2516,11 @@ namespace BlankApp.ViewModels
         /// Asks the device to load user mode ModeIndex and send its data back. Buffers for channels
         /// 0..25 are cleared first, so the reply fills them from empty. IsLoadMode makes the
         /// LoadFinishEvent handler refresh the page when the load ends. Offline, only
-        /// CurrentUserMode is set.
+        /// CurrentUserMode is set; with no mode selected nothing happens.
         /// </summary>
         private void LoadMode()
         {
+            if (-1 == ModeIndex) return;
             // Reads the backing field, which holds the same value as ModeIndex.
             GlobalParameter.Instance.CurrentUserMode = modeIndex;
             if (CommunicationFactory.communication.IsOnline)
@@ -2709,9 +2713,11 @@ namespace BlankApp.ViewModels
                 }
                 catch (Exception ex)
                 {
-                    // On failure the progress view closes with an error message and the exception
-                    // is logged.
+                    // On failure the load ends with its queue emptied, the progress view closes
+                    // with an error message and the exception is logged.
                     IsChanged = true;
+                    GlobalParameter.Instance.IsLoadPC = false;
+                    LoadPcLists.Clear();
                     var msg = NLogConfig.Lang == 0 ? "加载PC数据失败" : "Failed to load PC data.";
                     Aggregator.GetEvent<UpdataDeviceEvent>().Publish(new PCLoadMode() { IsShow = false, Message = msg });
                     var logger = App.logger;

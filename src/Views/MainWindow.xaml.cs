@@ -349,7 +349,9 @@ namespace BlankApp.Views
                 }
                 else if (GlobalParameter.Instance.IsLoadHidePC)
                 {
-                    double per = ((double)GlobalParameter.Instance.PcDownLoadProgres + ((double)GlobalParameter.Instance.CurrentLoadPcNumber - 1) * ((double)GlobalParameter.Instance.PcDownLoadProgres - 21)) / ((double)3 * (double)GlobalParameter.Instance.LoadPCNum) * 100.0;
+                    // Counts finished hidden sets at 3 steps each plus the steps of the current one
+                    // above its start value of 21.
+                    double per = (((double)GlobalParameter.Instance.PcDownLoadProgres - 21) + ((double)GlobalParameter.Instance.CurrentLoadPcNumber - 1) * (double)3) / ((double)3 * (double)GlobalParameter.Instance.LoadPCNum) * 100.0;
                     Application.Current.Dispatcher.BeginInvoke(() =>
                     {
                         if (DialogHost.DialogContent != null)
@@ -741,6 +743,11 @@ namespace BlankApp.Views
         {
             if (!CommunicationFactory.communication.IsOnline)
             {
+                // An attempt still running is unhooked first, so that its timeout cannot step the
+                // chain or unhook the new link; creating the new link closes it.
+                CommunicationFactory.communication.TimeOutEventHandler -= Communication_TimeOutEventHandler;
+                CommunicationFactory.communication.DataHandleEventHandler -= DataHandler.Communication_DataHandleEventHandler;
+                CommunicationFactory.communication.FinishDownLoadPCDataToDeviceEvent -= FinishDownLoadPCDataToDevice;
                 // Cleared before refilling, so ports left over from an earlier attempt are not
                 // tried twice.
                 PortNames.Clear();
