@@ -427,8 +427,8 @@ namespace BlankApp.ViewModels
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                byte num2 = (byte)((MicMode == 1) ? 4 : 3);
-                GlobalParameter.Instance.AllEQParam[num2].GFQT[PEQ_N].Gain = EQParam.GFQT[PEQ_N].Gain;
+                byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
+                GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].Gain = EQParam.GFQT[PEQ_N].Gain;
             }
             else
             {
@@ -440,12 +440,12 @@ namespace BlankApp.ViewModels
             {
                 // Encodes the gain as a count of 0.2 steps above -24. For example, -3.4 gives
                 // (20.6 / 0.2) = 103, and -24 gives 0.
-                ushort num9 = (ushort)Math.Round((EQParam.GFQT[PEQ_N].Gain + 24.0f) / 0.2);
+                ushort gainStep = (ushort)Math.Round((EQParam.GFQT[PEQ_N].Gain + 24.0f) / 0.2);
                 byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
                 // Each band owns five consecutive parameter ids starting at 15 + 5 × band index,
                 // and gain is the third. For example, band 3 (PEQ_N 2) gives 17 + 10 = 27.
-                byte mediaType = (byte)(17 + (byte)(((PEQ_N)) * 5));
-                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { num9 }, ReadWriteEnums.WriteCtl);
+                byte mediaType = (byte)(17 + PEQ_N * 5);
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { gainStep }, ReadWriteEnums.WriteCtl);
             }
             IsChanged = true;
         }
@@ -471,8 +471,8 @@ namespace BlankApp.ViewModels
                  
                 if (MicrophoneParameters.MicStereoSync != 0)
                 {
-                    byte num2 = (byte)((MicMode == 1) ? 4 : 3);
-                    GlobalParameter.Instance.AllEQParam[num2].GFQT[PEQ_N].QValue = EQParam.GFQT[PEQ_N].QValue;
+                    byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].QValue = EQParam.GFQT[PEQ_N].QValue;
                 }
                 else
                 {
@@ -494,8 +494,8 @@ namespace BlankApp.ViewModels
                 
                 if (MicrophoneParameters.MicStereoSync != 0)
                 {
-                    byte num2 = (byte)((MicMode == 1) ? 4 : 3);
-                    GlobalParameter.Instance.AllEQParam[num2].GFQT[PEQ_N].SValue = EQParam.GFQT[PEQ_N].QValue;
+                    byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].SValue = EQParam.GFQT[PEQ_N].QValue;
 
                 }
                 else
@@ -535,8 +535,8 @@ namespace BlankApp.ViewModels
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                byte num2 = (byte)((MicMode == 1) ? 4 : 3);
-                GlobalParameter.Instance.AllEQParam[num2].GFQT[PEQ_N].Freq = EQParam.GFQT[PEQ_N].Freq;
+                byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
+                GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].Freq = EQParam.GFQT[PEQ_N].Freq;
             }
             else
             {
@@ -547,7 +547,7 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
-                byte mediaType = (byte)(16 + (byte)(((PEQ_N)) * 5));
+                byte mediaType = (byte)(16 + PEQ_N * 5);
                 ushort[] payLoad = new ushort[1] { (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].Freq, ValuesTab.FreqTable) };
                 CommunicationFactory.communication.SendCommand(tagChannel, mediaType, payLoad, ReadWriteEnums.WriteCtl);
             }
@@ -564,11 +564,11 @@ namespace BlankApp.ViewModels
             if (!IsChanged) return;
             PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
           
-            byte num = (byte)((MicMode == 1) ? 4 : 3);
+            byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.AllEQParam[num].GFQT[PEQ_N].PEQ_T = EQParam.GFQT[PEQ_N].PEQ_T;
+                GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].PEQ_T = EQParam.GFQT[PEQ_N].PEQ_T;
             }
             else
             {
@@ -583,7 +583,7 @@ namespace BlankApp.ViewModels
                 if (MicrophoneParameters.MicStereoSync != 0)
                 {
 
-                    EQParam.GFQT[PEQ_N].QValue = GlobalParameter.Instance.AllEQParam[num].GFQT[PEQ_N].SValue;
+                    EQParam.GFQT[PEQ_N].QValue = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].SValue;
                 }
                 else
                 {
@@ -597,7 +597,7 @@ namespace BlankApp.ViewModels
                 if (MicrophoneParameters.MicStereoSync != 0)
                 {
 
-                    EQParam.GFQT[PEQ_N].QValue = GlobalParameter.Instance.AllEQParam[num].GFQT[PEQ_N].QValue;
+                    EQParam.GFQT[PEQ_N].QValue = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[PEQ_N].QValue;
                 }
                 else
                 {
@@ -607,9 +607,9 @@ namespace BlankApp.ViewModels
 
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte mediaType = (byte)(15 + (byte)(((PEQ_N)) * 5));
-                ushort num3 = (ushort)EQParam.GFQT[PEQ_N].PEQ_T;
-                CommunicationFactory.communication.SendCommand(num, mediaType, new ushort[1] { num3 }, ReadWriteEnums.WriteCtl);
+                byte mediaType = (byte)(15 + PEQ_N * 5);
+                ushort type = (ushort)EQParam.GFQT[PEQ_N].PEQ_T;
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { type }, ReadWriteEnums.WriteCtl);
             }
         }
 
@@ -625,8 +625,8 @@ namespace BlankApp.ViewModels
             Aggregator.GetEvent<UpdateChatViewEvent>().Publish(EQParam.Name);
             if (MicrophoneParameters.MicStereoSync != 0)
             {
-                int num = ((MicMode == 1) ? 4 : 3);
-                GlobalParameter.Instance.AllEQParam[num].H_VAL = this.EQParam.H_VAL;
+                int tagChannel = ((MicMode == 1) ? 4 : 3);
+                GlobalParameter.Instance.AllEQParam[tagChannel].H_VAL = this.EQParam.H_VAL;
             }
             else
             {
@@ -637,10 +637,10 @@ namespace BlankApp.ViewModels
 
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte num2 = (byte)((MicMode == 1) ? 4 : 3);
-                byte num3 = 12;
-                ushort num4 = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.H_VAL, ValuesTab.FreqTable);
-                CommunicationFactory.communication.SendCommand(num2, num3, new ushort[1] { num4 }, ReadWriteEnums.WriteCtl);
+                byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
+                byte mediaType = 12;
+                ushort index = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.H_VAL, ValuesTab.FreqTable);
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { index }, ReadWriteEnums.WriteCtl);
             }
         }
 
@@ -653,11 +653,11 @@ namespace BlankApp.ViewModels
             if (!IsChanged) return;
             Aggregator.GetEvent<UpdateChatViewEvent>().Publish(EQParam.Name);
            
-            byte num = (byte)((MicMode == 1) ? 4 : 3);
+            byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.AllEQParam[num].HType = EQParam.HType;
+                GlobalParameter.Instance.AllEQParam[tagChannel].HType = EQParam.HType;
             }
             else
             {
@@ -667,8 +667,8 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte mediaType = 11;
-                ushort num2 = (ushort)EQParam.HType;
-                CommunicationFactory.communication.SendCommand(num, mediaType, new ushort[1] { num2 }, ReadWriteEnums.WriteCtl);
+                ushort type = (ushort)EQParam.HType;
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { type }, ReadWriteEnums.WriteCtl);
             }
         }
 
@@ -683,8 +683,8 @@ namespace BlankApp.ViewModels
             Aggregator.GetEvent<UpdateChatViewEvent>().Publish(EQParam.Name);
             if (MicrophoneParameters.MicStereoSync != 0)
             {
-                int num = ((MicMode == 1) ? 4 : 3);
-                GlobalParameter.Instance.AllEQParam[num].L_VAL = EQParam.L_VAL;
+                int tagChannel = ((MicMode == 1) ? 4 : 3);
+                GlobalParameter.Instance.AllEQParam[tagChannel].L_VAL = EQParam.L_VAL;
             }
             else
             {
@@ -693,10 +693,10 @@ namespace BlankApp.ViewModels
             }
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte num2 = (byte)((MicMode == 1) ? 4 : 3);
-                byte num3 = 10;
-                ushort num4 = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.L_VAL, ValuesTab.FreqTable);
-                CommunicationFactory.communication.SendCommand(num2, num3, new ushort[1] { num4 }, ReadWriteEnums.WriteCtl);
+                byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
+                byte mediaType = 10;
+                ushort index = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.L_VAL, ValuesTab.FreqTable);
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { index }, ReadWriteEnums.WriteCtl);
             }
         }
 
@@ -710,11 +710,11 @@ namespace BlankApp.ViewModels
             PEQ_N = 100;
             Aggregator.GetEvent<UpdateChatViewEvent>().Publish(EQParam.Name);
 
-            byte num = (byte)((MicMode == 1) ? 4 : 3);
+            byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.AllEQParam[num].LType = EQParam.LType;
+                GlobalParameter.Instance.AllEQParam[tagChannel].LType = EQParam.LType;
             }
             else
             {
@@ -725,8 +725,8 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte mediaType = 9;
-                ushort num2 = (ushort)EQParam.LType;
-                CommunicationFactory.communication.SendCommand(num, mediaType, new ushort[1] { num2 }, ReadWriteEnums.WriteCtl);
+                ushort type = (ushort)EQParam.LType;
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { type }, ReadWriteEnums.WriteCtl);
             }
         }
 
@@ -739,11 +739,11 @@ namespace BlankApp.ViewModels
             if (!IsChanged) return;
             Aggregator.GetEvent<UpdateChatViewEvent>().Publish(EQParam.Name);
           
-            byte num = (byte)((MicMode == 1) ? 4 : 3);
+            byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.AllEQParam[num].ByBass = EQParam.ByBass;
+                GlobalParameter.Instance.AllEQParam[tagChannel].ByBass = EQParam.ByBass;
             }
             else
             {
@@ -753,8 +753,8 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte mediaType = 14;
-                ushort num2 = (ushort)((!EQParam.ByBass) ? ((ushort)0) : ((ushort)1));
-                CommunicationFactory.communication.SendCommand(num, mediaType, new ushort[1] { num2 }, ReadWriteEnums.WriteCtl);
+                ushort byBass = (ushort)(EQParam.ByBass ? 1 : 0);
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { byBass }, ReadWriteEnums.WriteCtl);
             }
         }
 
@@ -766,7 +766,7 @@ namespace BlankApp.ViewModels
         private void ResetChanged()
         {
             IsChanged = false;
-            byte num = (byte)((MicMode == 1) ? 4 : 3);
+            byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
 
             for (int i = 0; i < this.EQParam.AmountOfDot; i++)
             {
@@ -777,11 +777,11 @@ namespace BlankApp.ViewModels
                 EQParam.GFQT[i].Freq = GlobalParameter.Instance.frequencies[i];
                 if (MicrophoneParameters.MicStereoSync != 0)
                 {
-                    GlobalParameter.Instance.AllEQParam[num].GFQT[i].QValue = 1.0f;
-                    GlobalParameter.Instance.AllEQParam[num].GFQT[i].SValue = 1.0f;
-                    GlobalParameter.Instance.AllEQParam[num].GFQT[i].Gain = 0.0f;
-                    GlobalParameter.Instance.AllEQParam[num].GFQT[i].PEQ_T = 1;
-                    GlobalParameter.Instance.AllEQParam[num].GFQT[i].Freq = GlobalParameter.Instance.frequencies[i];
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[i].QValue = 1.0f;
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[i].SValue = 1.0f;
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[i].Gain = 0.0f;
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[i].PEQ_T = 1;
+                    GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[i].Freq = GlobalParameter.Instance.frequencies[i];
                 }
                 else
                 {
@@ -801,7 +801,6 @@ namespace BlankApp.ViewModels
             }
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
                 // Rather than sending each band, a single equaliser reset command with payload 1
                 // is sent for the channel target. Unlike the other handlers, this call passes
                 // AudioChannels.EqualizerReset as the first argument and the channel target as the
@@ -869,27 +868,27 @@ namespace BlankApp.ViewModels
             {
                 // Separate case: the working copy is loaded from slot 3 for MicMode 0, and from
                 // slot 4 for any other MicMode. Nothing is written back to the store.
-                int num = ((MicMode == 0) ? 3 : 4);
+                int tagChannel = ((MicMode == 0) ? 3 : 4);
                 for (int j = 0; j < EQParam.AmountOfDot; j++)
                 {
-                    EQParam.GFQT[j].PEQ_T = GlobalParameter.Instance.AllEQParam[num].GFQT[j].PEQ_T;
+                    EQParam.GFQT[j].PEQ_T = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[j].PEQ_T;
                     if (EQParam.GFQT[j].PEQ_T == 3 || EQParam.GFQT[j].PEQ_T == 2)
                     {
-                        EQParam.GFQT[j].QValue = GlobalParameter.Instance.AllEQParam[num].GFQT[j].SValue;
+                        EQParam.GFQT[j].QValue = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[j].SValue;
                     }
                     else
                     {
-                        EQParam.GFQT[j].QValue = GlobalParameter.Instance.AllEQParam[num].GFQT[j].QValue;
+                        EQParam.GFQT[j].QValue = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[j].QValue;
                     }
-                    EQParam.GFQT[j].Gain = GlobalParameter.Instance.AllEQParam[num].GFQT[j].Gain;
-                    EQParam.GFQT[j].Freq = GlobalParameter.Instance.AllEQParam[num].GFQT[j].Freq;
-                    EQParam.GFQT[j].EQVisibility = GlobalParameter.Instance.AllEQParam[num].GFQT[j].EQVisibility;
+                    EQParam.GFQT[j].Gain = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[j].Gain;
+                    EQParam.GFQT[j].Freq = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[j].Freq;
+                    EQParam.GFQT[j].EQVisibility = GlobalParameter.Instance.AllEQParam[tagChannel].GFQT[j].EQVisibility;
                 }
-                EQParam.H_VAL = GlobalParameter.Instance.AllEQParam[num].H_VAL;
-                EQParam.HType = GlobalParameter.Instance.AllEQParam[num].HType;
-                EQParam.L_VAL = GlobalParameter.Instance.AllEQParam[num].L_VAL;
-                EQParam.LType = GlobalParameter.Instance.AllEQParam[num].LType;
-                EQParam.ByBass = GlobalParameter.Instance.AllEQParam[num].ByBass;
+                EQParam.H_VAL = GlobalParameter.Instance.AllEQParam[tagChannel].H_VAL;
+                EQParam.HType = GlobalParameter.Instance.AllEQParam[tagChannel].HType;
+                EQParam.L_VAL = GlobalParameter.Instance.AllEQParam[tagChannel].L_VAL;
+                EQParam.LType = GlobalParameter.Instance.AllEQParam[tagChannel].LType;
+                EQParam.ByBass = GlobalParameter.Instance.AllEQParam[tagChannel].ByBass;
                 GlobalParameter.Instance.CopyPropertiesIgnoringAttribute(GlobalParameter.Instance.MicrophoneParameters[MicMode],this.MicrophoneParameters);
             }
             IsChanged = true;
@@ -908,8 +907,8 @@ namespace BlankApp.ViewModels
                 byte index = 3;
                 // The device receives the flag inverted: 1 when MicStereoSync is 0 (linked) and 0
                 // otherwise. It is always sent to target 3 with MICParameterId.SyncToMICB.
-                ushort num2 = (ushort)((MicrophoneParameters.MicStereoSync == 0) ? 1 : 0);
-                CommunicationFactory.communication.SendCommand(index, MICParameterId.SyncToMICB, new ushort[1] { num2 }, ReadWriteEnums.WriteCtl);
+                ushort linked = (ushort)((MicrophoneParameters.MicStereoSync == 0) ? 1 : 0);
+                CommunicationFactory.communication.SendCommand(index, MICParameterId.SyncToMICB, new ushort[1] { linked }, ReadWriteEnums.WriteCtl);
             }
             // Only microphone entry 0 keeps the link state. UpdateControlRegion reads it back from
             // that entry.
@@ -930,10 +929,9 @@ namespace BlankApp.ViewModels
         private void StartupLevelChanged()
         {
             if (!IsChanged) return;
-            int num = MicMode;
             if (MicrophoneParameters.MicStereoSync != 0)
             {
-                GlobalParameter.Instance.MicrophoneParameters[num].LimiterStartupLevel = MicrophoneParameters.LimiterStartupLevel;
+                GlobalParameter.Instance.MicrophoneParameters[MicMode].LimiterStartupLevel = MicrophoneParameters.LimiterStartupLevel;
             }
             else
             {
@@ -944,8 +942,8 @@ namespace BlankApp.ViewModels
             {
                 byte tagChannel = (byte)((MicMode == 1) ? 4 : 3);
                 byte mediaType = 5;
-                ushort num2 = (ushort)(MicrophoneParameters.LimiterStartupLevel + 34);
-                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { num2 }, ReadWriteEnums.WriteCtl);
+                ushort startupLevel = (ushort)(MicrophoneParameters.LimiterStartupLevel + 34);
+                CommunicationFactory.communication.SendCommand(tagChannel, mediaType, new ushort[1] { startupLevel }, ReadWriteEnums.WriteCtl);
             }
             
         }
@@ -956,11 +954,10 @@ namespace BlankApp.ViewModels
         private void StartTimeChanged()
         {
             if (!IsChanged) return;
-            int num = MicMode;
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.MicrophoneParameters[num].LimiterStartTime = MicrophoneParameters.LimiterStartTime;
+                GlobalParameter.Instance.MicrophoneParameters[MicMode].LimiterStartTime = MicrophoneParameters.LimiterStartTime;
             }
             else
             {
@@ -983,11 +980,10 @@ namespace BlankApp.ViewModels
         private void RealseTimeChanged()
         {
             if (!IsChanged) return;
-            int num = MicMode;
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.MicrophoneParameters[num].LimiterRealseTime = MicrophoneParameters.LimiterRealseTime;
+                GlobalParameter.Instance.MicrophoneParameters[MicMode].LimiterRealseTime = MicrophoneParameters.LimiterRealseTime;
             }
             else
             {
@@ -1010,11 +1006,10 @@ namespace BlankApp.ViewModels
         private void DynamicRatioChanged()
         {
             if (!IsChanged) return;
-            int num = MicMode;
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.MicrophoneParameters[num].LimiterCompressionRatio = MicrophoneParameters.LimiterCompressionRatio;
+                GlobalParameter.Instance.MicrophoneParameters[MicMode].LimiterCompressionRatio = MicrophoneParameters.LimiterCompressionRatio;
             }
             else
             {
@@ -1037,11 +1032,10 @@ namespace BlankApp.ViewModels
         private void NoiseGateThresholdLevelChanged()
         {
               if (!IsChanged) return;
-            int num = MicMode;
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.MicrophoneParameters[num].NoiseGateThresholdLevel = MicrophoneParameters.NoiseGateThresholdLevel;
+                GlobalParameter.Instance.MicrophoneParameters[MicMode].NoiseGateThresholdLevel = MicrophoneParameters.NoiseGateThresholdLevel;
             }
             else
             {
@@ -1063,11 +1057,10 @@ namespace BlankApp.ViewModels
         private void HowlingSuppressionChanged()
         {
             if (!IsChanged) return;
-            int num = MicMode;
             if (MicrophoneParameters.MicStereoSync != 0)
             {
 
-                GlobalParameter.Instance.MicrophoneParameters[num].HowlingSuppression = MicrophoneParameters.HowlingSuppression;
+                GlobalParameter.Instance.MicrophoneParameters[MicMode].HowlingSuppression = MicrophoneParameters.HowlingSuppression;
             }
             else
             {
@@ -1093,14 +1086,13 @@ namespace BlankApp.ViewModels
             IsChanged = false;
             try
             {
-                int chanel = MicMode;
                 // Snaps the gain to 0.5 steps. For example, 3.3 / 0.5 = 6.6 rounds to 7, giving
                 // 3.5.
                 MicrophoneParameters.MicInputGain = Math.Round(MicrophoneParameters.MicInputGain / 0.5) * 0.5;
                 if (MicrophoneParameters.MicStereoSync != 0)
                 {
 
-                    GlobalParameter.Instance.MicrophoneParameters[chanel].MicInputGain = MicrophoneParameters.MicInputGain;
+                    GlobalParameter.Instance.MicrophoneParameters[MicMode].MicInputGain = MicrophoneParameters.MicInputGain;
                 }
                 else
                 {
