@@ -847,89 +847,89 @@ namespace BlankApp.Common
             var tmpData = GlobalParameter.Instance.ChannelData[BlankApp.Enums.AudioChannels.RECORDINGSCORING];
 
             //通道编号,12通道:录音输出声道
-            int num1 = 12;
+            int index = 12;
             // This block takes its mix settings from OutPutParameters[20's partner index, 12] and
             // its filters and bands from AllEQParam[20]. Both indices are fixed rather than taken
             // from an enum value. It is written in place up to offset 63, so the RECORDINGSCORING
             // list needs at least 64 bytes.
-            int num2 = 20;
+            int index2 = 20;
             int mIndex = 0;
             //通道音乐音量
-            ushort data = GlobalParameter.Instance.OutPutParameters[num1].MusicVolume;
+            ushort data = GlobalParameter.Instance.OutPutParameters[index].MusicVolume;
             tmpData[mIndex] = (byte)(data & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
 
             mIndex = 2;
             // Phase values are cast to ushort, while volume values are assigned to data directly.
-            data = (ushort)GlobalParameter.Instance.OutPutParameters[num1].MusicPhase;
+            data = (ushort)GlobalParameter.Instance.OutPutParameters[index].MusicPhase;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 4;
-            data = GlobalParameter.Instance.OutPutParameters[num1].DirectSoundVolume;
+            data = GlobalParameter.Instance.OutPutParameters[index].DirectSoundVolume;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 6;
-            data = (ushort)GlobalParameter.Instance.OutPutParameters[num1].DirectSoundPhase;
+            data = (ushort)GlobalParameter.Instance.OutPutParameters[index].DirectSoundPhase;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 8;
-            data = GlobalParameter.Instance.OutPutParameters[num1].EchoAVolume;
+            data = GlobalParameter.Instance.OutPutParameters[index].EchoAVolume;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 10;
-            data = (ushort)GlobalParameter.Instance.OutPutParameters[num1].EchoAPhase;
+            data = (ushort)GlobalParameter.Instance.OutPutParameters[index].EchoAPhase;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 12;
-            data = GlobalParameter.Instance.OutPutParameters[num1].EchoBVolume;
+            data = GlobalParameter.Instance.OutPutParameters[index].EchoBVolume;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 14;
-            data = (ushort)GlobalParameter.Instance.OutPutParameters[num1].EchoBPhase;
+            data = (ushort)GlobalParameter.Instance.OutPutParameters[index].EchoBPhase;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 16;
-            data = GlobalParameter.Instance.OutPutParameters[num1].ReverbVolume;
+            data = GlobalParameter.Instance.OutPutParameters[index].ReverbVolume;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 18;
-            data = (ushort)GlobalParameter.Instance.OutPutParameters[num1].ReverbPhase;
+            data = (ushort)GlobalParameter.Instance.OutPutParameters[index].ReverbPhase;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 20;
             // Unlike the output channels, which send one Mute word, this block sends separate
             // LMute and RMute words at offsets 20 and 22. It has no delay or limiter fields, so
             // the filters start at offset 24.
-            data = GlobalParameter.Instance.OutPutParameters[num1].LMute;
+            data = GlobalParameter.Instance.OutPutParameters[index].LMute;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 22;
-            data = GlobalParameter.Instance.OutPutParameters[num1].RMute;
+            data = GlobalParameter.Instance.OutPutParameters[index].RMute;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 24;
             // The L and H types and cutoffs fill offsets 24 to 31. The cutoffs are
             // FindClosestIndex results against FreqTable.
-            data = (ushort)GlobalParameter.Instance.AllEQParam[num2].LType;
+            data = (ushort)GlobalParameter.Instance.AllEQParam[index2].LType;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 26;
-            var L_VAL = GlobalParameter.Instance.AllEQParam[num2].L_VAL;
+            var L_VAL = GlobalParameter.Instance.AllEQParam[index2].L_VAL;
             var value = GlobalParameter.Instance.FindClosestIndex(L_VAL, ValuesTab.FreqTable);
             tmpData[mIndex] = (byte)(value & 0xff);
             tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
             mIndex = 28;
-            data = (ushort)GlobalParameter.Instance.AllEQParam[num2].HType;
+            data = (ushort)GlobalParameter.Instance.AllEQParam[index2].HType;
             tmpData[mIndex] = (byte)((data) & 0xff);
             tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             mIndex = 30;
-            var H_VAL = GlobalParameter.Instance.AllEQParam[num2].H_VAL;
+            var H_VAL = GlobalParameter.Instance.AllEQParam[index2].H_VAL;
             value = GlobalParameter.Instance.FindClosestIndex(H_VAL, ValuesTab.FreqTable);
             tmpData[mIndex] = (byte)(value & 0xff);
             tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
             mIndex = 32;
             // ByBass becomes 1 or 0 at offset 32, and the high byte is written as 0.
-            data = (ushort)(GlobalParameter.Instance.AllEQParam[num2].ByBass == true ? 1 : 0);
+            data = (ushort)(GlobalParameter.Instance.AllEQParam[index2].ByBass == true ? 1 : 0);
             tmpData[mIndex] = (byte)(data & 0xff);
             tmpData[mIndex + 1] = (byte)0;
             //3段参数初始化
@@ -937,22 +937,22 @@ namespace BlankApp.Common
             {
                 // Three bands start at offset 34, ten bytes each, and end at offset 63.
                 mIndex = 34 + 10 * i;
-                tmpData[mIndex] = (byte)(GlobalParameter.Instance.AllEQParam[num2].GFQT[i].PEQ_T & 0xff);
-                tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.AllEQParam[num2].GFQT[i].PEQ_T >> 8 & 0xff);
+                tmpData[mIndex] = (byte)(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].PEQ_T & 0xff);
+                tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].PEQ_T >> 8 & 0xff);
                 mIndex = 36 + 10 * i;
-                data = (ushort)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[num2].GFQT[i].Freq, ValuesTab.FreqTable);
+                data = (ushort)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].Freq, ValuesTab.FreqTable);
                 tmpData[mIndex] = (byte)((data) & 0xff);
                 tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
                 mIndex = 38 + 10 * i;
-                data = (ushort)GlobalParameter.Instance.FindClosestIndex((double)GlobalParameter.Instance.AllEQParam[num2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                data = (ushort)GlobalParameter.Instance.FindClosestIndex((double)GlobalParameter.Instance.AllEQParam[index2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData[mIndex] = (byte)((data) & 0xff);
                 tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
                 mIndex = 40 + 10 * i;
-                data = (ushort)GlobalParameter.Instance.FindClosestIndex((double)GlobalParameter.Instance.AllEQParam[num2].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                data = (ushort)GlobalParameter.Instance.FindClosestIndex((double)GlobalParameter.Instance.AllEQParam[index2].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)((data) & 0xff);
                 tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
                 mIndex = 42 + 10 * i;
-                data = (ushort)GlobalParameter.Instance.FindClosestIndex((double)GlobalParameter.Instance.AllEQParam[num2].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                data = (ushort)GlobalParameter.Instance.FindClosestIndex((double)GlobalParameter.Instance.AllEQParam[index2].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)((data) & 0xff);
                 tmpData[mIndex + 1] = (byte)(data >> 8 & 0xff);
             }

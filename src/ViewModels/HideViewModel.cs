@@ -685,44 +685,43 @@ namespace BlankApp.ViewModels
             SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MICBHidden], 1, AudioChannels.MICBHidden);
         }
         /// <summary>
-        /// Sends a byte list in chunks of up to 50 entries, one chunk per loop pass, for num
+        /// Sends a byte list in chunks of up to 50 entries, one chunk per loop pass, for pieceCount
         /// passes. Each message is [channel, word offset, data...]; the offset is the chunk's byte
         /// start divided by two.
         /// </summary>
-        private void SendMessage(List<byte> bytes, int num, AudioChannels moduleEnums)
+        private void SendMessage(List<byte> bytes, int pieceCount, AudioChannels moduleEnums)
         {
-            ushort[] vs;
+            ushort[] payLoad;
             int MessageLength = 50;
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < pieceCount; i++)
             {
-                int a = bytes.Count;
-                int b = i * MessageLength;
-                int c = a - b;
-                // A full chunk gives 52 words. A shorter tail gives c + 2 words: with 36 bytes and
-                // i = 0, c = 36 and the array holds 38. When nothing is left, c ≤ 0 and no message
-                // is sent.
-                if (c >= 50)
+                int offset = i * MessageLength;
+                int remaining = bytes.Count - offset;
+                // A full chunk gives 52 words. A shorter tail gives remaining + 2 words: with 36
+                // bytes and i = 0, remaining = 36 and the array holds 38. When nothing is left,
+                // remaining ≤ 0 and no message is sent.
+                if (remaining >= MessageLength)
                 {
-                    vs = new ushort[52];
-                    vs[0] = (byte)moduleEnums;
-                    // For a second pass, i = 1, b is 50, so the offset word is 25.
-                    vs[1] = (ushort)(b / 2);
-                    for (int j = 0; j < 50; j++)
+                    payLoad = new ushort[MessageLength + 2];
+                    payLoad[0] = (byte)moduleEnums;
+                    // For a second pass, i = 1, offset is 50, so the offset word is 25.
+                    payLoad[1] = (ushort)(offset / 2);
+                    for (int j = 0; j < MessageLength; j++)
                     {
-                        vs[2 + j] = bytes[b + j];
+                        payLoad[2 + j] = bytes[offset + j];
                     }
-                    CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, vs);
+                    CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, payLoad);
                 }
-                else if (c > 0)
+                else if (remaining > 0)
                 {
-                    vs = new ushort[c + 2];
-                    vs[0] = (byte)moduleEnums;
-                    vs[1] = (ushort)(b / 2);
-                    for (int j = 0; j < c; j++)
+                    payLoad = new ushort[remaining + 2];
+                    payLoad[0] = (byte)moduleEnums;
+                    payLoad[1] = (ushort)(offset / 2);
+                    for (int j = 0; j < remaining; j++)
                     {
-                        vs[2 + j] = bytes[b + j];
+                        payLoad[2 + j] = bytes[offset + j];
                     }
-                    CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, vs);
+                    CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, payLoad);
                 }
             }
         }

@@ -2813,35 +2813,35 @@ namespace BlankApp.ViewModels
             // Sends channel buffers 0..25 in order, each with its chunk count: 4 for channel 0, 1
             // for channels 22..25. The count only matters over TCP, where it caps the number of
             // 50-byte pieces, so 4 allows 200 bytes.
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)0], 4, AudioChannels.MusicLeft);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)1], 3, AudioChannels.MusicRight);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)2], 2, AudioChannels.DynamicEqualizer);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)3], 5, AudioChannels.MIC1);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)4], 5, AudioChannels.MIC2);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)5], 2, AudioChannels.ECHOA);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)6], 2, AudioChannels.ECHOB);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)7], 2, AudioChannels.REVERB);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)8], 3, AudioChannels.MainOutputLeftKaraoke);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)9], 3, AudioChannels.MainOutputLeftDance);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)10], 3, AudioChannels.MainOutputRightKaraoke);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)11], 3, AudioChannels.MainOutputRightDance);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)12], 3, AudioChannels.SurroundLeftKaraoke);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)13], 3, AudioChannels.SurroundLeftDance);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)14], 3, AudioChannels.SurroundRightKaraoke);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)15], 3, AudioChannels.SurroundRightDance);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)16], 3, AudioChannels.CenterKaraoke);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)17], 3, AudioChannels.CenterDance);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)18], 3, AudioChannels.SubwooferKaraoke);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)19], 3, AudioChannels.SubwooferDance);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)20], 2, AudioChannels.RecordingScoring);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)21], 2, AudioChannels.LowMidHighBoost);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)22], 1, AudioChannels.MusicHidden);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)23], 1, AudioChannels.MICAHidden);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)24], 1, AudioChannels.MICBHidden);
-            SendMessage(GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)25], 1, AudioChannels.VolumeSettings);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MusicLeft], 4, AudioChannels.MusicLeft);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MusicRight], 3, AudioChannels.MusicRight);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.DynamicEqualizer], 2, AudioChannels.DynamicEqualizer);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MIC1], 5, AudioChannels.MIC1);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MIC2], 5, AudioChannels.MIC2);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.ECHOA], 2, AudioChannels.ECHOA);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.ECHOB], 2, AudioChannels.ECHOB);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.REVERB], 2, AudioChannels.REVERB);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MainOutputLeftKaraoke], 3, AudioChannels.MainOutputLeftKaraoke);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MainOutputLeftDance], 3, AudioChannels.MainOutputLeftDance);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MainOutputRightKaraoke], 3, AudioChannels.MainOutputRightKaraoke);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MainOutputRightDance], 3, AudioChannels.MainOutputRightDance);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.SurroundLeftKaraoke], 3, AudioChannels.SurroundLeftKaraoke);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.SurroundLeftDance], 3, AudioChannels.SurroundLeftDance);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.SurroundRightKaraoke], 3, AudioChannels.SurroundRightKaraoke);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.SurroundRightDance], 3, AudioChannels.SurroundRightDance);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.CenterKaraoke], 3, AudioChannels.CenterKaraoke);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.CenterDance], 3, AudioChannels.CenterDance);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.SubwooferKaraoke], 3, AudioChannels.SubwooferKaraoke);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.SubwooferDance], 3, AudioChannels.SubwooferDance);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.RecordingScoring], 2, AudioChannels.RecordingScoring);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.LowMidHighBoost], 2, AudioChannels.LowMidHighBoost);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MusicHidden], 1, AudioChannels.MusicHidden);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MICAHidden], 1, AudioChannels.MICAHidden);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.MICBHidden], 1, AudioChannels.MICBHidden);
+            SendMessage(GlobalParameter.Instance.ChannelData[AudioChannels.VolumeSettings], 1, AudioChannels.VolumeSettings);
             // Buffer 25 is cleared just before it is requested back with a read whose first word
             // is 25.
-            GlobalParameter.Instance.ChannelData[(AudioChannels)(byte)25].Clear();
+            GlobalParameter.Instance.ChannelData[AudioChannels.VolumeSettings].Clear();
             ushort[] data1 = new ushort[2];
             data1[0] = 25;
             data1[1] = 0;
@@ -2852,60 +2852,59 @@ namespace BlankApp.ViewModels
         /// 发送下载包
         /// </summary>
         /// <param name="bytes"></param>
-        /// <param name="num"></param>
+        /// <param name="pieceCount"></param>
         /// <param name="moduleEnums"></param>
-        private void SendMessage(List<byte> bytes, int num, AudioChannels moduleEnums)
+        private void SendMessage(List<byte> bytes, int pieceCount, AudioChannels moduleEnums)
         {
             // Each byte of the buffer travels as one ushort, after two header words: the channel
             // number and an offset.
-            ushort[] array;
+            ushort[] payLoad;
             int i;
             // Non-TCP links get the whole buffer in one command at offset 0.
             if (CommunicationFactory.communication.Type != ConnectionType.TCP)
             {
-                array = new ushort[bytes.Count + 2];
-                array[0] = (byte)moduleEnums;
-                array[1] = 0;
+                payLoad = new ushort[bytes.Count + 2];
+                payLoad[0] = (byte)moduleEnums;
+                payLoad[1] = 0;
                 for (i = 0; i < bytes.Count; i++)
                 {
-                    array[2 + i] = bytes[i];
+                    payLoad[2 + i] = bytes[i];
                 }
-                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, array, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, payLoad, ReadWriteEnums.WriteCtl);
             }
             else
             {
-                // TCP sends up to num pieces of 50 bytes, with the offset word set to the byte
-                // offset / 2. For 120 bytes and num 3: bytes 0..49 at offset 0, 50..99 at offset
-                // 25, 100..119 at offset 50. One call sends at most num * 50 bytes.
-                int num2 = 50;
-                for (int j = 0; j < num; j++)
+                // TCP sends up to pieceCount pieces of 50 bytes, with the offset word set to the
+                // byte offset / 2. For 120 bytes and pieceCount 3: bytes 0..49 at offset 0, 50..99
+                // at offset 25, 100..119 at offset 50. One call sends at most pieceCount * 50 bytes.
+                int pieceSize = 50;
+                for (int j = 0; j < pieceCount; j++)
                 {
-                    int count = bytes.Count;
-                    int num3 = j * num2;
-                    int num4 = count - num3;
+                    int offset = j * pieceSize;
+                    int remaining = bytes.Count - offset;
                     // A full piece is sent when 50 or more bytes remain, a shorter last piece when
                     // 1..49 remain, and nothing when none remain.
-                    if (num4 >= 50)
+                    if (remaining >= pieceSize)
                     {
-                        array = new ushort[52];
-                        array[0] = (byte)moduleEnums;
-                        array[1] = (ushort)(num3 / 2);
-                        for (i = 0; i < 50; i++)
+                        payLoad = new ushort[pieceSize + 2];
+                        payLoad[0] = (byte)moduleEnums;
+                        payLoad[1] = (ushort)(offset / 2);
+                        for (i = 0; i < pieceSize; i++)
                         {
-                            array[2 + i] = bytes[num3 + i];
+                            payLoad[2 + i] = bytes[offset + i];
                         }
-                        CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, array, ReadWriteEnums.WriteCtl);
+                        CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, payLoad, ReadWriteEnums.WriteCtl);
                     }
-                    else if (num4 > 0)
+                    else if (remaining > 0)
                     {
-                        array = new ushort[num4 + 2];
-                        array[0] = (byte)moduleEnums;
-                        array[1] = (ushort)(num3 / 2);
-                        for (i = 0; i < num4; i++)
+                        payLoad = new ushort[remaining + 2];
+                        payLoad[0] = (byte)moduleEnums;
+                        payLoad[1] = (ushort)(offset / 2);
+                        for (i = 0; i < remaining; i++)
                         {
-                            array[2 + i] = bytes[num3 + i];
+                            payLoad[2 + i] = bytes[offset + i];
                         }
-                        CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, array, ReadWriteEnums.WriteCtl);
+                        CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.DownPCDataToDevice, payLoad, ReadWriteEnums.WriteCtl);
                     }
                 }
             }
