@@ -1341,15 +1341,15 @@ namespace BlankApp.CustomControl
             Typeface boldStyle = new Typeface(t.FontFamily, FontStyles.Normal, FontWeights.Bold, t.Stretch);
             if (PEQ_N < 100)
             {
-                string text1 = "  Freq：" + EQParam.GFQT[PEQ_N].Freq.ToString() + "Hz";
-                string text2 = "  Gain：" + EQParam.GFQT[PEQ_N].Gain.ToString() + "dB";
-                string text3 = "  Q：" + EQParam.GFQT[PEQ_N].QValue.ToString();
-                string text4 = "  EQ：" + (PEQ_N + 1).ToString();
+                string freqText = "  Freq：" + EQParam.GFQT[PEQ_N].Freq.ToString() + "Hz";
+                string gainText = "  Gain：" + EQParam.GFQT[PEQ_N].Gain.ToString() + "dB";
+                string qText = "  Q：" + EQParam.GFQT[PEQ_N].QValue.ToString();
+                string bandText = "  EQ：" + (PEQ_N + 1).ToString();
 
                 // EQ numbers are shown 1-based, matching the marker labels.
                 Point tyext = new Point((Math.Log(25) - Math.Log(10)) * signleWith + viewX, fontPosition.Y - 70);
                 FormattedText formatext = new FormattedText(
-               text4,
+               bandText,
                 System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                FlowDirection.LeftToRight,
                 new Typeface("微软雅黑"),
@@ -1360,7 +1360,7 @@ namespace BlankApp.CustomControl
 
                 tyext = new Point((Math.Log(25) - Math.Log(10)) * signleWith + viewX, fontPosition.Y - 50);
                 formatext = new FormattedText(
-               text1,
+               freqText,
                 System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                FlowDirection.LeftToRight,
                 new Typeface("微软雅黑"),
@@ -1371,7 +1371,7 @@ namespace BlankApp.CustomControl
 
                 tyext = new Point((Math.Log(25) - Math.Log(10)) * signleWith + viewX, fontPosition.Y - 30);
                 formatext = new FormattedText(
-               text3,
+               qText,
                 System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                FlowDirection.LeftToRight,
                 new Typeface("微软雅黑"),
@@ -1382,7 +1382,7 @@ namespace BlankApp.CustomControl
 
                 tyext = new Point((Math.Log(25) - Math.Log(10)) * signleWith + viewX, fontPosition.Y - 10);
                 formatext = new FormattedText(
-               text2,
+               gainText,
                 System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                FlowDirection.LeftToRight,
                 new Typeface("微软雅黑"),
@@ -1444,7 +1444,7 @@ namespace BlankApp.CustomControl
             double x = OnGetFx(location);
             // maxdb·signleHeight below the grid top is the 0 dB line.
             double y = viewY + ((maxdb) * signleHeight);
-            string text1 = num == 0 ? "HPF" : "LPF";
+            string label = num == 0 ? "HPF" : "LPF";
             // The 25×13 rectangle is both the drawn badge and the hit area GetEQ tests.
             HL_Rect[num] = new Rect(x - 11, y - 7, 25, 13);
             if (select)
@@ -1458,7 +1458,7 @@ namespace BlankApp.CustomControl
             }
             FormattedText format_HHP =
                    new FormattedText(
-                        text1,
+                        label,
                         System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                         FlowDirection.LeftToRight,
                         new Typeface("微软雅黑"),
@@ -1784,7 +1784,7 @@ namespace BlankApp.CustomControl
                 if (num == 2 || num == 5 || num == 10)
                 {
                     iSum++;
-                    string text1 = "";
+                    string label = "";
 
                     int space = 8;
                     int HZ = num * (int)(Math.Pow(10, sum));
@@ -1796,14 +1796,14 @@ namespace BlankApp.CustomControl
                         {
                             space = 5;
                         }
-                        text1 = (HZ / 1000).ToString() + "K";
+                        label = (HZ / 1000).ToString() + "K";
 
                     }
-                    else text1 = HZ.ToString() + "Hz";
+                    else label = HZ.ToString() + "Hz";
 
                     FormattedText format_hz =
                             new FormattedText(
-                                 text1,
+                                 label,
                                  System.Globalization.CultureInfo.GetCultureInfo("en-us"),
                                  FlowDirection.LeftToRight,
                                  new Typeface("微软雅黑"),

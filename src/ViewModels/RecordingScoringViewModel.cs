@@ -232,11 +232,11 @@ namespace BlankApp.ViewModels
             {
                 // Sends gain as steps of 0.2 above -24. For example, 3.4 gives (3.4 + 24) / 0.2 =
                 // 137, 0 gives 120 and -24 gives 0.
-                ushort n = (ushort)Math.Round((EQParam.GFQT[PEQ_N].Gain + 24f) / 0.2);
+                ushort gainStep = (ushort)Math.Round((EQParam.GFQT[PEQ_N].Gain + 24f) / 0.2);
                 // Each band takes five consecutive addresses, with gain at 19 + 5n. Bands 1, 2 and
                 // 3 therefore write to 19, 24 and 29.
-                byte k = (byte)(19 + (byte)(PEQ_N * 5));
-                CommunicationFactory.communication.SendCommand((byte)20, k, new ushort[1] { n }, ReadWriteEnums.WriteCtl);
+                byte mediaType = (byte)(19 + PEQ_N * 5);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, mediaType, new ushort[1] { gainStep }, ReadWriteEnums.WriteCtl);
             }
             IsChanged = true;
         }
@@ -253,12 +253,12 @@ namespace BlankApp.ViewModels
             IsChanged = false;
             PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
 
-            byte k;
+            byte mediaType;
             // Types 0 and 1 keep their width in QValue at address 20 + 5n. Other types keep it in
             // SValue at 21 + 5n, while the view edits both through QValue.
             if (EQParam.GFQT[PEQ_N].PEQ_T == 0 || EQParam.GFQT[PEQ_N].PEQ_T == 1)
             {
-                k = (byte)(20 + PEQ_N * 5);
+                mediaType = (byte)(20 + PEQ_N * 5);
                 GlobalParameter.Instance.AllEQParam[20].GFQT[PEQ_N].QValue = EQParam.GFQT[PEQ_N].QValue;
             }
             else
@@ -270,16 +270,15 @@ namespace BlankApp.ViewModels
                     EQParam.GFQT[PEQ_N].QValue = 2;
                 }
 
-                k = (byte)(21 + PEQ_N * 5);
+                mediaType = (byte)(21 + PEQ_N * 5);
                 GlobalParameter.Instance.AllEQParam[20].GFQT[PEQ_N].SValue = EQParam.GFQT[PEQ_N].QValue;
             }
             if (CommunicationFactory.communication.IsOnline)
             {
                 // The device receives the index that FindClosestIndex returns for the width in
                 // ValuesTab.EQ_QTab, not the width itself.
-                ushort n = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].QValue, ValuesTab.EQ_QTab);
-                byte m = 20;
-                CommunicationFactory.communication.SendCommand(m, k, new ushort[1] { n }, ReadWriteEnums.WriteCtl);
+                ushort index = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].QValue, ValuesTab.EQ_QTab);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, mediaType, new ushort[1] { index }, ReadWriteEnums.WriteCtl);
             }
             IsChanged = true;
         }
@@ -301,10 +300,9 @@ namespace BlankApp.ViewModels
             {
                 // Frequency sits at address 18 + 5n, and the value sent is its index in
                 // ValuesTab.FreqTable.
-                byte i = (byte)(18 + (byte)(PEQ_N * 5));
-                ushort num = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].Freq, ValuesTab.FreqTable);
-                byte m = 20;
-                CommunicationFactory.communication.SendCommand(m, i,new ushort[1] { num }, ReadWriteEnums.WriteCtl);
+                byte mediaType = (byte)(18 + PEQ_N * 5);
+                ushort index = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].Freq, ValuesTab.FreqTable);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, mediaType,new ushort[1] { index }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -334,10 +332,9 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 // Type sits at address 17 + 5n and is sent as its raw number.
-                byte i = (byte)(17 + (byte)(PEQ_N * 5));
-                byte m = 20;
-                ushort num = (ushort)(EQParam.GFQT[PEQ_N].PEQ_T);
-                CommunicationFactory.communication.SendCommand(m, i, new ushort[1] { num }, ReadWriteEnums.WriteCtl);
+                byte mediaType = (byte)(17 + PEQ_N * 5);
+                ushort type = (ushort)(EQParam.GFQT[PEQ_N].PEQ_T);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, mediaType, new ushort[1] { type }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -354,9 +351,8 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 // The high-cut frequency goes to address 15 as its index in ValuesTab.FreqTable.
-                int num = GlobalParameter.Instance.FindClosestIndex(EQParam.H_VAL, ValuesTab.FreqTable);
-                byte m = 20;
-                CommunicationFactory.communication.SendCommand(m, (byte)15, new ushort[1] { (ushort)num }, ReadWriteEnums.WriteCtl);
+                int index = GlobalParameter.Instance.FindClosestIndex(EQParam.H_VAL, ValuesTab.FreqTable);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, (byte)15, new ushort[1] { (ushort)index }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -369,9 +365,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[20].HType = EQParam.HType;
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte m = 20;
                 // The high-cut type goes to address 14. PEQ_N is left as it was here.
-                CommunicationFactory.communication.SendCommand(m, (byte)14, new ushort[1] { (ushort)EQParam.HType }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, (byte)14, new ushort[1] { (ushort)EQParam.HType }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -388,9 +383,8 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 // The low-cut frequency goes to address 13 as its index in ValuesTab.FreqTable.
-                int num = GlobalParameter.Instance.FindClosestIndex(EQParam.L_VAL, ValuesTab.FreqTable);
-                byte m = 20;
-                CommunicationFactory.communication.SendCommand(m, (byte)13, new ushort[1] { (ushort)num }, ReadWriteEnums.WriteCtl);
+                int index = GlobalParameter.Instance.FindClosestIndex(EQParam.L_VAL, ValuesTab.FreqTable);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, (byte)13, new ushort[1] { (ushort)index }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -405,9 +399,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[20].LType = EQParam.LType;
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte m = 20;
                 // The low-cut type goes to address 12.
-                CommunicationFactory.communication.SendCommand(m, (byte)12, new ushort[1] { (ushort)EQParam.LType }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, (byte)12, new ushort[1] { (ushort)EQParam.LType }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -422,8 +415,7 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[20].ByBass = EQParam.ByBass;
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte m = 20;
-                CommunicationFactory.communication.SendCommand(m, (byte)16, new ushort[1] { (ushort)(EQParam.ByBass ? 1 : 0) }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, (byte)16, new ushort[1] { (ushort)(EQParam.ByBass ? 1 : 0) }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -455,11 +447,11 @@ namespace BlankApp.ViewModels
             }
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte i2 = 14;
+                byte tagChannel = 14;
 
                 // The device gets one command on AudioChannels.EqualizerReset, address 14, value
                 // 1, instead of per-band writes. The cut filters and bypass are not touched here.
-                CommunicationFactory.communication.SendCommand(AudioChannels.EqualizerReset, i2, new ushort[1] { 1 }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.EqualizerReset, tagChannel, new ushort[1] { 1 }, ReadWriteEnums.WriteCtl);
             }
             // Set true whatever its earlier value was, so a reset also enables the other handlers.
             IsChanged = true;
@@ -497,7 +489,7 @@ namespace BlankApp.ViewModels
             }
             if (CommunicationFactory.communication.IsOnline)
             {
-                CommunicationFactory.communication.SendCommand((byte)20, channel, new ushort[1] { param }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, channel, new ushort[1] { param }, ReadWriteEnums.WriteCtl);
             }
         }
         void UpdateControlRegion(MenuModel model)
@@ -526,38 +518,38 @@ namespace BlankApp.ViewModels
             // IsChanged check, so nothing is stored or sent.
             IsChanged = false;
 
-            int num = 20;
+            int index = 20;
             for (int i = 0; i < EQParam.AmountOfDot; i++)
             {
                 // Stops early if the shared model holds fewer bands than this screen.
-                if (i >= GlobalParameter.Instance.AllEQParam[num].AmountOfDot)
+                if (i >= GlobalParameter.Instance.AllEQParam[index].AmountOfDot)
                 {
                     break;
                 }
-                EQParam.GFQT[i].PEQ_T = GlobalParameter.Instance.AllEQParam[num].GFQT[i].PEQ_T;
+                EQParam.GFQT[i].PEQ_T = GlobalParameter.Instance.AllEQParam[index].GFQT[i].PEQ_T;
                 // The same type rule as PEQ_TChanged applies: types 2 and 3 show SValue in QValue
                 // and the rest show QValue.
                 if (EQParam.GFQT[i].PEQ_T == 3 || EQParam.GFQT[i].PEQ_T == 2)
                 {
-                    EQParam.GFQT[i].QValue = GlobalParameter.Instance.AllEQParam[num].GFQT[i].SValue;
+                    EQParam.GFQT[i].QValue = GlobalParameter.Instance.AllEQParam[index].GFQT[i].SValue;
                 }
                 else
                 {
-                    EQParam.GFQT[i].QValue = GlobalParameter.Instance.AllEQParam[num].GFQT[i].QValue;
+                    EQParam.GFQT[i].QValue = GlobalParameter.Instance.AllEQParam[index].GFQT[i].QValue;
                 }
-                EQParam.GFQT[i].Gain = GlobalParameter.Instance.AllEQParam[num].GFQT[i].Gain;
-                EQParam.GFQT[i].Freq = GlobalParameter.Instance.AllEQParam[num].GFQT[i].Freq;
+                EQParam.GFQT[i].Gain = GlobalParameter.Instance.AllEQParam[index].GFQT[i].Gain;
+                EQParam.GFQT[i].Freq = GlobalParameter.Instance.AllEQParam[index].GFQT[i].Freq;
             }
 
-            EQParam.H_VAL = GlobalParameter.Instance.AllEQParam[num].H_VAL;
-            EQParam.HType = GlobalParameter.Instance.AllEQParam[num].HType;
-            EQParam.L_VAL = GlobalParameter.Instance.AllEQParam[num].L_VAL;
-            EQParam.LType = GlobalParameter.Instance.AllEQParam[num].LType;
-            EQParam.ByBass = GlobalParameter.Instance.AllEQParam[num].ByBass;
+            EQParam.H_VAL = GlobalParameter.Instance.AllEQParam[index].H_VAL;
+            EQParam.HType = GlobalParameter.Instance.AllEQParam[index].HType;
+            EQParam.L_VAL = GlobalParameter.Instance.AllEQParam[index].L_VAL;
+            EQParam.LType = GlobalParameter.Instance.AllEQParam[index].LType;
+            EQParam.ByBass = GlobalParameter.Instance.AllEQParam[index].ByBass;
 
             // Copies the output settings from slot 20 - 8 = 12, the slot that the volume, phase
             // and mute handlers write.
-            GlobalParameter.Instance.CopyPropertiesIgnoringAttribute(GlobalParameter.Instance.OutPutParameters[num - 8], OutPutParameters);
+            GlobalParameter.Instance.CopyPropertiesIgnoringAttribute(GlobalParameter.Instance.OutPutParameters[index - 8], OutPutParameters);
 
             IsChanged = true;
         }
@@ -607,7 +599,7 @@ namespace BlankApp.ViewModels
             }
             if (CommunicationFactory.communication.IsOnline)
             {
-                CommunicationFactory.communication.SendCommand((byte)20, channel, new ushort[1] { param }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, channel, new ushort[1] { param }, ReadWriteEnums.WriteCtl);
             }
         }
         /// <summary>
@@ -658,7 +650,7 @@ namespace BlankApp.ViewModels
             }
             if (CommunicationFactory.communication.IsOnline)
             {
-                CommunicationFactory.communication.SendCommand((byte)20, channel, new ushort[1] { param }, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.RecordingScoring, channel, new ushort[1] { param }, ReadWriteEnums.WriteCtl);
             }
             IsChanged = true;
         }
