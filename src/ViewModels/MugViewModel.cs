@@ -324,9 +324,9 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.MusicParameters.PitchShiftOnOff = MusicParameters.PitchShiftOnOff;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                // Pitch shift on/off goes under id 2 with type 0, sent as its numeric value.
-                Link.CommunicationFactory.communication.SendCommand(type, id,
+                byte ch = 0;
+                // Pitch shift on/off goes under id 2 on channel 0, sent as its numeric value.
+                Link.CommunicationFactory.communication.SendCommand(ch, id,
                     new ushort[] { (ushort)(MusicParameters.PitchShiftOnOff) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -403,12 +403,12 @@ namespace BlankApp.ViewModels
             }
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
+                byte ch = 0;
                 // A gain of 2.5 is sent as (2.5 + 10) / 0.5 = 25, and -10 as 0.
-                var g = (ushort)(Math.Round((MusicGain + 10) / 0.5));
+                var gainStep = (ushort)(Math.Round((MusicGain + 10) / 0.5));
 
-                Link.CommunicationFactory.communication.SendCommand(type, id,
-                    new ushort[] { g },
+                Link.CommunicationFactory.communication.SendCommand(ch, id,
+                    new ushort[] { gainStep },
                     ReadWriteEnums.WriteCtl);
             }
 
@@ -575,8 +575,8 @@ namespace BlankApp.ViewModels
             UpdateData();
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, MusicLeftParameterId.MusicLRSync,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, MusicLeftParameterId.MusicLRSync,
                     new ushort[] { (ushort)(MusicParameters.MusicStereoSync == 0 ? 1 : 0) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -628,13 +628,13 @@ namespace BlankApp.ViewModels
                 // Each band takes five consecutive ids, at offsets 0 type, 1 frequency, 2 gain, 3
                 // QValue and 4 SValue. Channel 0 starts at 10 and channel 1 at 0, so band 3 (index
                 // 2) writes its gain to id 22 on channel 0 or to id 12 on channel 1.
-                byte g = (byte)(12 + (byte)(PEQ_N * 5));  //偏移 F Q T 
+                byte id = (byte)(12 + PEQ_N * 5);  //偏移 F Q T 
                 if (2 == MusicParameters.MusicStereoSync)
                 {
-                    g = (byte)(2 + (byte)(PEQ_N * 5));
+                    id = (byte)(2 + PEQ_N * 5);
                 }
 
-                Link.CommunicationFactory.communication.SendCommand(ch, g, new ushort[] { index }, ReadWriteEnums.WriteCtl);
+                Link.CommunicationFactory.communication.SendCommand(ch, id, new ushort[] { index }, ReadWriteEnums.WriteCtl);
             }
             IsChanged = true;
         }
@@ -675,12 +675,12 @@ namespace BlankApp.ViewModels
                     }
                     // Q sits at offset 3: id 13 + 5 × index on channel 0 or 3 + 5 × index on
                     // channel 1.
-                    byte g = (byte)(13 + PEQ_N * 5);
+                    byte id = (byte)(13 + PEQ_N * 5);
                     if (2 == MusicParameters.MusicStereoSync)
                     {
-                        g = (byte)(3 + PEQ_N * 5);
+                        id = (byte)(3 + PEQ_N * 5);
                     }
-                    Link.CommunicationFactory.communication.SendCommand(ch, g
+                    Link.CommunicationFactory.communication.SendCommand(ch, id
                         , new ushort[] { index }, ReadWriteEnums.WriteCtl);
                 }
 
@@ -710,12 +710,12 @@ namespace BlankApp.ViewModels
                     }
                     // SValue sits at offset 4: band 1 uses id 14 on channel 0 or id 4 on channel
                     // 1.
-                    byte g = (byte)(14 + PEQ_N * 5);
+                    byte id = (byte)(14 + PEQ_N * 5);
                     if (2 == MusicParameters.MusicStereoSync)
                     {
-                        g = (byte)(4 + PEQ_N * 5);
+                        id = (byte)(4 + PEQ_N * 5);
                     }
-                    Link.CommunicationFactory.communication.SendCommand(ch, g
+                    Link.CommunicationFactory.communication.SendCommand(ch, id
                         , new ushort[] { index }, ReadWriteEnums.WriteCtl);
                 }
 
@@ -747,7 +747,7 @@ namespace BlankApp.ViewModels
                     ch = (byte)(MusicParameters.MusicStereoSync - 1);
                 }
                 // Frequency sits at offset 1: band 1 uses id 11 on channel 0 or id 1 on channel 1.
-                byte id = (byte)(11 + (byte)(PEQ_N * 5));
+                byte id = (byte)(11 + PEQ_N * 5);
                 if (2 == MusicParameters.MusicStereoSync)
                 {
                     id = (byte)(1 + PEQ_N * 5);
@@ -815,7 +815,7 @@ namespace BlankApp.ViewModels
                 }
                 // Type sits at offset 0: id 10 + 5 × index on channel 0 or 5 × index on channel 1,
                 // so band 15 uses id 80 or 70.
-                byte id = (byte)(10 + (byte)(PEQ_N * 5));
+                byte id = (byte)(10 + PEQ_N * 5);
                 if (2 == MusicParameters.MusicStereoSync)
                 {
                     id = (byte)(PEQ_N * 5);
@@ -924,9 +924,9 @@ namespace BlankApp.ViewModels
                     IsCapture = false;
                     // NLogConfig.Lang 0 selects the first text of each message pair, any other
                     // value the English one.
-                    string s1 = NLogConfig.Lang == 0 ? "未打开频谱" : "Spectrum not opened.";
-                    string s2 = NLogConfig.Lang == 0 ? "错误" : "Error";
-                    BespokeFusion.MaterialMessageBox.ShowError(s1, s2, false);
+                    string message = NLogConfig.Lang == 0 ? "未打开频谱" : "Spectrum not opened.";
+                    string title = NLogConfig.Lang == 0 ? "错误" : "Error";
+                    BespokeFusion.MaterialMessageBox.ShowError(message, title, false);
                     return;
                 }
                 if (soundCaptureSerive.IsStart)
@@ -945,9 +945,9 @@ namespace BlankApp.ViewModels
             }
             catch (Exception)
             {
-                string s1 = NLogConfig.Lang == 0 ? "捕捉频谱出错" : "Error capturing spectrum.";
-                string s2 = NLogConfig.Lang == 0 ? "错误" : "Error";
-                BespokeFusion.MaterialMessageBox.ShowError(s1, s2, false);
+                string message = NLogConfig.Lang == 0 ? "捕捉频谱出错" : "Error capturing spectrum.";
+                string title = NLogConfig.Lang == 0 ? "错误" : "Error";
+                BespokeFusion.MaterialMessageBox.ShowError(message, title, false);
             }
         }
         /// <summary>
@@ -979,14 +979,14 @@ namespace BlankApp.ViewModels
                 // reloads also show it off.
                 SpectrumOnOff = false;
                 Settings.Default.SpectrumOnOff = false;
-                string s1 = NLogConfig.Lang == 0 ? "找不到录音设备" : "Recording device not found.";
-                string s2 = NLogConfig.Lang == 0 ? "错误" : "Error";
-                BespokeFusion.MaterialMessageBox.ShowError(s1, s2, false);
+                string message = NLogConfig.Lang == 0 ? "找不到录音设备" : "Recording device not found.";
+                string title = NLogConfig.Lang == 0 ? "错误" : "Error";
+                BespokeFusion.MaterialMessageBox.ShowError(message, title, false);
             }
         }
         /// <summary>
         /// PEQ_N 200 skips band selection but is passed to the colour highlight. Shelf settings are
-        /// stored on channel 0 only and always sent with type 0; this value goes as the nearest
+        /// stored on channel 0 only and always sent on channel 0; this value goes as the nearest
         /// FreqTable index under id 7.
         /// </summary>
         private void H_VALChanged()
@@ -998,8 +998,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[0].H_VAL = EQParam.H_VAL;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, (byte)7,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, (byte)7,
                     new ushort[] { (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.H_VAL, ValuesTab.FreqTable) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -1015,8 +1015,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[0].HType = EQParam.HType;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, (byte)6,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, (byte)6,
                     new ushort[] { (ushort)(EQParam.HType) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -1033,8 +1033,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[0].L_VAL = EQParam.L_VAL;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, (byte)5,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, (byte)5,
                     new ushort[] { (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.L_VAL, ValuesTab.FreqTable)},
                     ReadWriteEnums.WriteCtl);
             }
@@ -1052,8 +1052,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.AllEQParam[0].LType = EQParam.LType;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, (byte)4,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, (byte)4,
                     new ushort[] { (ushort)(EQParam.LType) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -1068,8 +1068,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.MusicParameters.PitchShift = MusicParameters.PitchShift;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, MusicLeftParameterId.PitchShift,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, MusicLeftParameterId.PitchShift,
                     new ushort[] { (ushort)(MusicParameters.PitchShift + 7) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -1084,8 +1084,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.MusicParameters.InputGain = MusicParameters.InputGain;
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, MusicLeftParameterId.InputGain,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, MusicLeftParameterId.InputGain,
                     new ushort[] { (ushort)(Math.Round((MusicParameters.InputGain + 10) / 0.5)) },
                     ReadWriteEnums.WriteCtl);
             }
@@ -1117,8 +1117,8 @@ namespace BlankApp.ViewModels
             }
             if (Link.CommunicationFactory.communication.IsOnline)
             {
-                byte type = 0;
-                Link.CommunicationFactory.communication.SendCommand(type, MusicLeftParameterId.MusicInputChoice,
+                byte ch = 0;
+                Link.CommunicationFactory.communication.SendCommand(ch, MusicLeftParameterId.MusicInputChoice,
                     new ushort[] { (ushort)(MusicParameters.MusicInputChoice) },
                     ReadWriteEnums.WriteCtl);
             }
