@@ -253,7 +253,7 @@ namespace BlankApp.ViewModels
 				return;
 			}
 			string data = obj.ToString();
-			byte has = 0;
+			byte register = 0;
 			ushort Gvalue = 0;
 			int index = 0;
 			byte addr = 5;
@@ -269,22 +269,22 @@ namespace BlankApp.ViewModels
 			switch (data)
 			{
 				case "Reverb":
-					has = 1;
+					register = 1;
 					Gvalue = (ushort)this.ReverbParameters.ReverbPhase;
 					GlobalParameter.Instance.Effect2Parameters[0].ReverbPhase = Gvalue;
 					break;
 				case "ReverbDirectSound":
-					has = 3;
+					register = 3;
 					Gvalue = (ushort)this.ReverbParameters.ReverbDirectSoundPhase;
 					GlobalParameter.Instance.Effect2Parameters[0].ReverbDirectSoundPhase = Gvalue;
 					break;
 				case "EchoDirectSound":
-					has = 3;
+					register = 3;
 					Gvalue = (ushort)this.EchoParameters.EchoDirectSoundPhase;
 					GlobalParameter.Instance.Effect1Parameters[index].EchoDirectSoundPhase = Gvalue;
 					break;
 				case "EchoPhase":
-					has = 1;
+					register = 1;
 					Gvalue = (ushort)this.EchoParameters.EchoPhase;
 					GlobalParameter.Instance.Effect1Parameters[index].EchoPhase = Gvalue;
 					break;
@@ -293,7 +293,7 @@ namespace BlankApp.ViewModels
 			}
 			if (CommunicationFactory.communication.IsOnline)
 			{
-				CommunicationFactory.communication.SendCommand(addr, has, [Gvalue], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [Gvalue], ReadWriteEnums.WriteCtl);
 			}
 			IsChanged = true;
 		}
@@ -327,7 +327,7 @@ namespace BlankApp.ViewModels
 			// and sent as 1 or 0, with code 0x0D in blocks 5 and 6 and 0x0A in block 7.
 			Aggregator.GetEvent<UpdateChatViewEvent>().Publish(this.EQParam.Name);
 			//回声和混响参数修改
-			byte has = 0x0D;
+			byte register = 0x0D;
 			byte addr = 5;
 			if (EffectMode == 1)
 			{
@@ -336,13 +336,13 @@ namespace BlankApp.ViewModels
 			else if (EffectMode == 2)
 			{
 				addr = 7;
-				has = 0x0A;
+				register = 0x0A;
 			}
 			GlobalParameter.Instance.AllEQParam[addr].ByBass = EQParam.ByBass;
 			if (CommunicationFactory.communication.IsOnline)
 			{
 				ushort val = (ushort)(EQParam.ByBass ? 1 : 0);
-				CommunicationFactory.communication.SendCommand(addr, has, [val], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [val], ReadWriteEnums.WriteCtl);
 			}
 		}
 
@@ -684,7 +684,7 @@ namespace BlankApp.ViewModels
 			// 200.
 			PEQ_N = 200;
 			Aggregator.GetEvent<UpdateChatViewEvent>().Publish(this.EQParam.Name);
-			byte Has = 12;
+			byte register = 12;
 			byte addr = 5;
 			if (this.EffectMode == 1)
 			{
@@ -693,7 +693,7 @@ namespace BlankApp.ViewModels
 			else if (EffectMode == 2)
 			{
 				addr = 7;
-				Has = 9;
+				register = 9;
 			}
 			GlobalParameter.Instance.AllEQParam[addr].H_VAL = this.EQParam.H_VAL;
 			if (CommunicationFactory.communication.IsOnline)
@@ -701,7 +701,7 @@ namespace BlankApp.ViewModels
 				// The device takes the index of the FreqTable entry closest to the chosen
 				// frequency, not the frequency itself.
 				ushort Gvalue = (ushort)(GlobalParameter.Instance.FindClosestIndex(EQParam.H_VAL, ValuesTab.FreqTable));
-				CommunicationFactory.communication.SendCommand(addr, Has, [Gvalue], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [Gvalue], ReadWriteEnums.WriteCtl);
 			}
 		}
 
@@ -715,7 +715,7 @@ namespace BlankApp.ViewModels
 			// as is with code 11, or 8 in block 7.
 			Aggregator.GetEvent<UpdateChatViewEvent>().Publish(this.EQParam.Name);
 			//回声和混响参数修改
-			byte Has = 11;
+			byte register = 11;
 			byte addr = 5;
 			if (this.EffectMode == 1)
 			{
@@ -724,12 +724,12 @@ namespace BlankApp.ViewModels
 			else if (EffectMode == 2)
 			{
 				addr = 7;
-				Has = 8;
+				register = 8;
 			}
 			GlobalParameter.Instance.AllEQParam[addr].HType = this.EQParam.HType;
 			if (CommunicationFactory.communication.IsOnline)
 			{
-				CommunicationFactory.communication.SendCommand(addr, Has, [(ushort)EQParam.HType], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [(ushort)EQParam.HType], ReadWriteEnums.WriteCtl);
 			}
 		}
 
@@ -743,7 +743,7 @@ namespace BlankApp.ViewModels
 			// gets with 200.
 			PEQ_N = 100;
 			Aggregator.GetEvent<UpdateChatViewEvent>().Publish(this.EQParam.Name);
-			byte Has = 10;
+			byte register = 10;
 			byte addr = 5;
 			if (EffectMode == 1)
 			{
@@ -752,14 +752,14 @@ namespace BlankApp.ViewModels
 			else if (EffectMode == 2)
 			{
 				addr = 7;
-				Has = 7;
+				register = 7;
 			}
 			GlobalParameter.Instance.AllEQParam[addr].L_VAL = this.EQParam.L_VAL;
 			if (CommunicationFactory.communication.IsOnline)
 			{
 				// Sent as the closest FreqTable index, as for the high filter.
 				ushort Gvalue = (ushort)(GlobalParameter.Instance.FindClosestIndex(EQParam.L_VAL, ValuesTab.FreqTable));
-				CommunicationFactory.communication.SendCommand(addr, Has, [Gvalue], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [Gvalue], ReadWriteEnums.WriteCtl);
 			}
 		}
 		private void LTypeChanged()//低频模式
@@ -771,19 +771,19 @@ namespace BlankApp.ViewModels
 			PEQ_N = 100;
 			Aggregator.GetEvent<UpdateChatViewEvent>().Publish(this.EQParam.Name);
 			//回声和混响参数修改
-			byte Has = 9; //滤波模式
+			byte register = 9; //滤波模式
 			byte addr = 5;
 			if (EffectMode == 1)
 				addr = 6;
 			else if (EffectMode == 2)
 			{
 				addr = 7;
-				Has = 6;
+				register = 6;
 			}
 			GlobalParameter.Instance.AllEQParam[addr].LType = this.EQParam.LType;
 			if (CommunicationFactory.communication.IsOnline)
 			{
-				CommunicationFactory.communication.SendCommand(addr, Has, [(ushort)EQParam.LType], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [(ushort)EQParam.LType], ReadWriteEnums.WriteCtl);
 			}
 		}
 
@@ -800,7 +800,7 @@ namespace BlankApp.ViewModels
 			EQParam.GFQT[PEQ_N].Gain = (float)(Math.Round(this.EQParam.GFQT[PEQ_N].Gain / 0.2) * 0.2);
 			// For band 3 (PEQ_N 2) the code is 16 + 10 = 26 in blocks 5 and 6, and 13 + 10 = 23 in
 			// block 7.
-			byte Has = (byte)(16 + (byte)(PEQ_N * 5));
+			byte register = (byte)(16 + PEQ_N * 5);
 			byte addr = 5;
 			if (EffectMode == 1)
 			{
@@ -809,7 +809,7 @@ namespace BlankApp.ViewModels
 			else if (EffectMode == 2)
 			{
 				addr = 7;
-				Has = (byte)(13 + (byte)(PEQ_N * 5));
+				register = (byte)(13 + PEQ_N * 5);
 			}
 			GlobalParameter.Instance.AllEQParam[addr].GFQT[PEQ_N].Gain = this.EQParam.GFQT[PEQ_N].Gain;
 			if (CommunicationFactory.communication.IsOnline)
@@ -817,7 +817,7 @@ namespace BlankApp.ViewModels
 				// Sent as steps of 0.2 above -24: a gain of -24 sends 0, 0 sends 120 and 3.4 sends
 				// 137.
 				ushort Gvalue = (ushort)(Math.Round((EQParam.GFQT[PEQ_N].Gain + 24) / 0.2));
-				CommunicationFactory.communication.SendCommand(addr, Has, [Gvalue], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [Gvalue], ReadWriteEnums.WriteCtl);
 			}
 			IsChanged = true;
 		}
@@ -838,7 +838,7 @@ namespace BlankApp.ViewModels
 				addr = 7;
 			}
 
-			byte Has;
+			byte register;
 			// Types 0 and 1 store the slider value as QValue; other types store it as SValue,
 			// capped at 2.0, with a code one higher.
 			if (this.EQParam.GFQT[PEQ_N].PEQ_T == 0 || this.EQParam.GFQT[PEQ_N].PEQ_T == 1)
@@ -847,10 +847,10 @@ namespace BlankApp.ViewModels
 				GlobalParameter.Instance.AllEQParam[addr].GFQT[PEQ_N].QValue = this.EQParam.GFQT[PEQ_N].QValue;
 				if (this.EffectMode != 2)
 				{
-					Has = (byte)(17 + (byte)(PEQ_N * 5));
+					register = (byte)(17 + PEQ_N * 5);
 				}
 				else
-					Has = (byte)(14 + (byte)(PEQ_N * 5));
+					register = (byte)(14 + PEQ_N * 5);
 			}
 			else
 			{
@@ -864,17 +864,17 @@ namespace BlankApp.ViewModels
 				GlobalParameter.Instance.AllEQParam[addr].GFQT[PEQ_N].SValue = this.EQParam.GFQT[PEQ_N].QValue;
 				if (this.EffectMode != 2)
 				{
-					Has = (byte)(18 + (byte)(PEQ_N * 5));
+					register = (byte)(18 + PEQ_N * 5);
 				}
 				else
-					Has = (byte)(15 + (byte)(PEQ_N * 5));
+					register = (byte)(15 + PEQ_N * 5);
 			}
 			if (CommunicationFactory.communication.IsOnline)
 			{
 				// Either way the device gets the index of the EQ_QTab entry closest to the slider
 				// value.
-				ushort gV = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].QValue, ValuesTab.EQ_QTab);
-				CommunicationFactory.communication.SendCommand(addr, Has, [gV], ReadWriteEnums.WriteCtl);
+				ushort index = (ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].QValue, ValuesTab.EQ_QTab);
+				CommunicationFactory.communication.SendCommand(addr, register, [index], ReadWriteEnums.WriteCtl);
 			}
 
 
@@ -887,7 +887,7 @@ namespace BlankApp.ViewModels
 			}
 			PEQ_N = Convert.ToInt32(obj.ToString()) - 1; //发来的是PEQ序号1-8
 			// Band n uses frequency code 15+5n, so 25 for PEQ_N 2, or 12+5n in block 7.
-			byte Has = (byte)(15 + (byte)(PEQ_N * 5));
+			byte register = (byte)(15 + PEQ_N * 5);
 			byte addr = 5;
 			if (EffectMode == 1)
 			{
@@ -895,7 +895,7 @@ namespace BlankApp.ViewModels
 			}
 			else if (EffectMode == 2)
 			{
-				Has = (byte)(12 + (byte)(PEQ_N * 5));
+				register = (byte)(12 + PEQ_N * 5);
 				addr = 7;
 			}
 			GlobalParameter.Instance.AllEQParam[addr].GFQT[PEQ_N].Freq = this.EQParam.GFQT[PEQ_N].Freq;
@@ -903,7 +903,7 @@ namespace BlankApp.ViewModels
 			{
 				// The band frequency is sent as its closest FreqTable index.
 				ushort Gvalue = (ushort)(GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].Freq, ValuesTab.FreqTable));
-				CommunicationFactory.communication.SendCommand(addr, Has, [Gvalue], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [Gvalue], ReadWriteEnums.WriteCtl);
 			}
 
 		}
@@ -922,7 +922,7 @@ namespace BlankApp.ViewModels
 			}
 			PEQ_N = Convert.ToInt32(obj.ToString()) - 1; //发来的是PEQ序号1-8
 
-			byte Has = (byte)(14 + (byte)(PEQ_N * 5));
+			byte register = (byte)(14 + PEQ_N * 5);
 			byte addr = 5;
 			if (EffectMode == 1)
 			{
@@ -930,7 +930,7 @@ namespace BlankApp.ViewModels
 			}
 			else if (EffectMode == 2)
 			{
-				Has = (byte)(11 + (byte)(PEQ_N * 5));
+				register = (byte)(11 + PEQ_N * 5);
 				addr = 7;
 			}
 			//回声和混响参数修改
@@ -947,7 +947,7 @@ namespace BlankApp.ViewModels
 			if (CommunicationFactory.communication.IsOnline)
 			{
 				ushort Gvalue = (ushort)(EQParam.GFQT[PEQ_N].PEQ_T);
-				CommunicationFactory.communication.SendCommand(addr, Has, [Gvalue], ReadWriteEnums.WriteCtl);
+				CommunicationFactory.communication.SendCommand(addr, register, [Gvalue], ReadWriteEnums.WriteCtl);
 			}
 		}
 	}
