@@ -1167,7 +1167,7 @@ namespace BlankApp.ViewModels
             EQParam.GFQT[PEQ_N].Gain = (float)(Math.Round(EQParam.GFQT[PEQ_N].Gain / 0.2) * 0.2);
             // Each band owns five parameters at 1 + 5n (type), 2 + 5n (frequency), 3 + 5n (gain),
             // 4 + 5n (Q) and 5 + 5n (S). Gain of band 2 (n = 1) goes to address 8.
-            byte index = (byte)(3 + (byte)(PEQ_N * 5));
+            byte index = (byte)(3 + PEQ_N * 5);
             byte rightChannel = 22;
             if (HideMode == 1)
             {
@@ -1215,7 +1215,7 @@ namespace BlankApp.ViewModels
             if (EQParam.GFQT[PEQ_N].PEQ_T == 0 || EQParam.GFQT[PEQ_N].PEQ_T == 1)
             {
                 GlobalParameter.Instance.AllEQParam[rightChannel + 1].GFQT[PEQ_N].QValue = EQParam.GFQT[PEQ_N].QValue;
-                index = (byte)(4 + (byte)(PEQ_N * 5));
+                index = (byte)(4 + PEQ_N * 5);
             }
             else
             {
@@ -1224,7 +1224,7 @@ namespace BlankApp.ViewModels
                     EQParam.GFQT[PEQ_N].QValue = 2f;
                 }
                 GlobalParameter.Instance.AllEQParam[rightChannel + 1].GFQT[PEQ_N].SValue = EQParam.GFQT[PEQ_N].QValue;
-                index = (byte)(5 + (byte)(PEQ_N * 5));
+                index = (byte)(5 + PEQ_N * 5);
             }
 
             if (CommunicationFactory.communication.IsOnline)
@@ -1251,7 +1251,7 @@ namespace BlankApp.ViewModels
             }
             // Unlike gain and Q, this leaves IsChanged on while it runs.
             PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
-            byte index = (byte)(2 + (byte)(PEQ_N * 5));
+            byte index = (byte)(2 + PEQ_N * 5);
             byte rightChannel = 22;
             if (HideMode == 1)
             {
@@ -1284,7 +1284,7 @@ namespace BlankApp.ViewModels
                 return;
             }
             PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
-            byte index = (byte)(1 + (byte)(PEQ_N * 5));
+            byte index = (byte)(1 + PEQ_N * 5);
             byte rightChannel = 22;
             if (HideMode == 1)
             {

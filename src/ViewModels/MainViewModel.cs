@@ -782,7 +782,7 @@ namespace BlankApp.ViewModels
             {
                 var data = Math.Round((EQParam.GFQT[PEQ_N].Gain + 24) / 0.2);
                 byte sourceId = (byte)(index[0] + 8);
-                var id = (byte)(23 + (byte)(PEQ_N * 5));
+                var id = (byte)(23 + PEQ_N * 5);
                 ushort[] BinaryDatas = [((ushort)data)];
                 CommunicationFactory.communication.SendCommand(sourceId, id, BinaryDatas, ReadWriteEnums.WriteCtl);
             }
@@ -877,7 +877,7 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte sourceId = (byte)(index[0] + 8);
-                var id = (byte)(22 + (byte)(PEQ_N * 5));
+                var id = (byte)(22 + PEQ_N * 5);
                 ushort[] BinaryDatas = [(ushort)GlobalParameter.Instance.FindClosestIndex(EQParam.GFQT[PEQ_N].Freq, ValuesTab.FreqTable)];
                 CommunicationFactory.communication.SendCommand(sourceId, id, BinaryDatas, ReadWriteEnums.WriteCtl);
             }
@@ -911,7 +911,7 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte sourceId = (byte)(index[0] + 8);
-                var id = (byte)(21 + (byte)(PEQ_N * 5));
+                var id = (byte)(21 + PEQ_N * 5);
                 ushort[] BinaryDatas = [(ushort)EQParam.GFQT[PEQ_N].PEQ_T];
                 CommunicationFactory.communication.SendCommand(sourceId, id, BinaryDatas, ReadWriteEnums.WriteCtl);
             }

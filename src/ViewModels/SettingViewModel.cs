@@ -1572,7 +1572,7 @@ namespace BlankApp.ViewModels
             if (num == null || !IsChanged) { return; }
             IsChanged = false;
 
-            int PEQ_N = (int)System.Convert.ToInt32(num.ToString()) - 1;
+            int PEQ_N = Convert.ToInt32(num.ToString()) - 1;
             // Snap example: 3.13 is 15.65 steps, which rounds to 16, giving 3.2.
             MusicEQParam.GFQT[PEQ_N].Gain = (float)(Math.Round(MusicEQParam.GFQT[PEQ_N].Gain / 0.2d) * 0.2);
 
@@ -1596,7 +1596,7 @@ namespace BlankApp.ViewModels
 
             // Music point n uses these ids: 1 + 5n type, 2 + 5n frequency, 3 + 5n gain, 4 + 5n Q,
             // 5 + 5n SValue. Point 2 therefore sends its gain as id 13.
-            byte ParameterId = (byte)(3 + (byte)(PEQ_N * 5));
+            byte ParameterId = (byte)(3 + PEQ_N * 5);
             byte ChannelEnums = 21;
             //更新全局缓存
             GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].Gain = MusicEQParam.GFQT[PEQ_N].Gain;
@@ -1622,7 +1622,7 @@ namespace BlankApp.ViewModels
             // 3.5 is capped to 2 and sent as id 10.
             if (obj == null || !IsChanged) { return; }
             IsChanged = false;
-            int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
+            int PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
             byte ParameterId;
             byte ChannelEnums = 21;
             if (0 == MusicEQParam.GFQT[PEQ_N].PEQ_T || 1 == MusicEQParam.GFQT[PEQ_N].PEQ_T)
@@ -1630,7 +1630,7 @@ namespace BlankApp.ViewModels
                 //更新全局缓存
                 GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].QValue = MusicEQParam.GFQT[PEQ_N].QValue;
 
-                ParameterId = (byte)(4 + (byte)(PEQ_N * 5));
+                ParameterId = (byte)(4 + PEQ_N * 5);
             }
             else
             {
@@ -1641,7 +1641,7 @@ namespace BlankApp.ViewModels
                 }
                 //更新全局缓存
                 GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].SValue = MusicEQParam.GFQT[PEQ_N].QValue;
-                ParameterId = (byte)(5 + (byte)(PEQ_N * 5));
+                ParameterId = (byte)(5 + PEQ_N * 5);
             }
 
             if (CommunicationFactory.communication.IsOnline)
@@ -1663,8 +1663,8 @@ namespace BlankApp.ViewModels
             // Caches the frequency and sends its FreqTable index as id 2 + 5n. This handler writes
             // no bound value, so it leaves IsChanged as it is.
             if (obj == null || !IsChanged) { return; }
-            int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
-            byte ParameterId = (byte)(2 + (byte)(PEQ_N * 5));
+            int PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
+            byte ParameterId = (byte)(2 + PEQ_N * 5);
             byte ChannelEnums = 21;
             //更新全局缓存
             GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].Freq = MusicEQParam.GFQT[PEQ_N].Freq;
@@ -1688,8 +1688,8 @@ namespace BlankApp.ViewModels
             // SValue for types 2 and 3, QValue otherwise. Switching from 0 to 3 and back therefore
             // restores each value. The type is cached and its number sent as id 1 + 5n.
             if (obj == null || !IsChanged) { return; }
-            int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
-            byte ParameterId = (byte)(1 + (byte)(PEQ_N * 5));
+            int PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
+            byte ParameterId = (byte)(1 + PEQ_N * 5);
             byte ChannelEnums = 21;
             GlobalParameter.Instance.AllEQParam[ChannelEnums].GFQT[PEQ_N].PEQ_T = MusicEQParam.GFQT[PEQ_N].PEQ_T;
             if (3 == MusicEQParam.GFQT[PEQ_N].PEQ_T || 2 == MusicEQParam.GFQT[PEQ_N].PEQ_T)
@@ -1767,7 +1767,7 @@ namespace BlankApp.ViewModels
             if (num == null || !IsChanged) { return; }
             IsChanged = false;
 
-            int PEQ_N = (int)System.Convert.ToInt32(num.ToString()) - 1;
+            int PEQ_N = Convert.ToInt32(num.ToString()) - 1;
             MicEQParam.GFQT[PEQ_N].Gain = (float)(Math.Round(MicEQParam.GFQT[PEQ_N].Gain / 0.2d) * 0.2);
             SetMicGainLimit(PEQ_N);
             if (MicEQParam.GFQT[PEQ_N].Gain > 0)
@@ -1782,7 +1782,7 @@ namespace BlankApp.ViewModels
 
             }
 
-            byte ParameterId = (byte)(18 + (byte)(PEQ_N * 5));
+            byte ParameterId = (byte)(18 + PEQ_N * 5);
             byte ChannelEnums = 21;
             //更新全局缓存
             GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].Gain = MicEQParam.GFQT[PEQ_N].Gain;
@@ -1807,14 +1807,14 @@ namespace BlankApp.ViewModels
             // store it as SValue and send id 20 + 5n. For n = 2 that is id 29 or 30.
             if (obj == null || !IsChanged) { return; }
             IsChanged = false;
-            int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
+            int PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
             byte ParameterId;
             byte ChannelEnums = 21;
             if (0 == MicEQParam.GFQT[PEQ_N].PEQ_T || 1 == MicEQParam.GFQT[PEQ_N].PEQ_T)
             {
                 //更新全局缓存
                 GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].QValue = MicEQParam.GFQT[PEQ_N].QValue;
-                ParameterId = (byte)(19 + (byte)(PEQ_N * 5));
+                ParameterId = (byte)(19 + PEQ_N * 5);
             }
             else
             {
@@ -1824,7 +1824,7 @@ namespace BlankApp.ViewModels
                 }
                 //更新全局缓存
                 GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].SValue = MicEQParam.GFQT[PEQ_N].QValue;
-                ParameterId = (byte)(20 + (byte)(PEQ_N * 5));
+                ParameterId = (byte)(20 + PEQ_N * 5);
             }
 
             if (CommunicationFactory.communication.IsOnline)
@@ -1845,8 +1845,8 @@ namespace BlankApp.ViewModels
             // Caches the mic frequency in AllEQParam[22] and sends its FreqTable index as id 17 +
             // 5n.
             if (obj == null || !IsChanged) { return; }
-            int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
-            byte ParameterId = (byte)(17 + (byte)(PEQ_N * 5));
+            int PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
+            byte ParameterId = (byte)(17 + PEQ_N * 5);
             byte ChannelEnums = 21;
             //更新全局缓存
             GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].Freq = MicEQParam.GFQT[PEQ_N].Freq;
@@ -1869,8 +1869,8 @@ namespace BlankApp.ViewModels
             // Caches the type in AllEQParam[22], reloads the Q slider from the slot the new type
             // uses and sends the type as id 16 + 5n; point 0 uses id 16.
             if (obj == null || !IsChanged) { return; }
-            int PEQ_N = (int)System.Convert.ToInt32(obj.ToString()) - 1;
-            byte ParameterId = (byte)(16 + (byte)(PEQ_N * 5));
+            int PEQ_N = Convert.ToInt32(obj.ToString()) - 1;
+            byte ParameterId = (byte)(16 + PEQ_N * 5);
             byte ChannelEnums = 21;
             GlobalParameter.Instance.AllEQParam[ChannelEnums + 1].GFQT[PEQ_N].PEQ_T = MicEQParam.GFQT[PEQ_N].PEQ_T;
             if (3 == MicEQParam.GFQT[PEQ_N].PEQ_T || 2 == MicEQParam.GFQT[PEQ_N].PEQ_T)
