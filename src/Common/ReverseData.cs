@@ -90,13 +90,13 @@ namespace BlankApp.Common
                 value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].Freq, ValuesTab.FreqTable);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
             }
@@ -126,13 +126,13 @@ namespace BlankApp.Common
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
                 // Gain is looked up in EQ_GainTab, while both Q and S below use EQ_QTab.
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData.Add((byte)(value & 0xff));
                 tmpData.Add((byte)((value >> 8) & 0xff));
             }
@@ -217,13 +217,13 @@ namespace BlankApp.Common
                 value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].Freq, ValuesTab.FreqTable);
                 tmpData[22 + 10 * i] = (byte)(value & 0xff);
                 tmpData[22 + 10 * i + 1] = (byte)((value >> 8) & 0xff);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData[24 + 10 * i] = (byte)(value & 0xff);
                 tmpData[24 + 10 * i + 1] = (byte)((value >> 8) & 0xff);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData[26 + 10 * i] = (byte)(value & 0xff);
                 tmpData[26 + 10 * i + 1] = (byte)((value >> 8) & 0xff);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[0].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData[28 + 10 * i] = (byte)(value & 0xff);
                 tmpData[28 + 10 * i + 1] = (byte)((value >> 8) & 0xff);
             }
@@ -250,8 +250,8 @@ namespace BlankApp.Common
             // The high-pass type and the FindClosestIndex result for its cutoff against FreqTable
             // fill offsets 182 to 185. These are the last fields before the Bluetooth and USB
             // volumes written earlier.
-            tmpData[182] = (byte)((ushort)(GlobalParameter.Instance.MusicParameters.MusictoMainOutputHigh_PassType) & 0xff);
-            tmpData[183] = (byte)((ushort)(GlobalParameter.Instance.MusicParameters.MusictoMainOutputHigh_PassType) >> 8);
+            tmpData[182] = (byte)(GlobalParameter.Instance.MusicParameters.MusictoMainOutputHigh_PassType & 0xff);
+            tmpData[183] = (byte)(GlobalParameter.Instance.MusicParameters.MusictoMainOutputHigh_PassType >> 8);
             value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.MusicParameters.MusictoMainOutputHigh_PassCutoffFrequency, ValuesTab.FreqTable);
             tmpData[184] = (byte)(value & 0xff);
             tmpData[185] = (byte)(value >> 8);
@@ -361,7 +361,7 @@ namespace BlankApp.Common
             ushort data = (ushort)((GlobalParameter.Instance.MicrophoneParameters[index].MicInputGain + 10) / 0.5);
             //话筒输入增益
             tmpData[mIndex] = (byte)(data & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(data) >> 8);
+            tmpData[mIndex + 1] = (byte)(data >> 8);
             mIndex = 2;
             //话筒啸叫抑制
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.MicrophoneParameters[index].HowlingSuppression & 0xff);
@@ -426,12 +426,12 @@ namespace BlankApp.Common
             // literal 0 because the value is only ever 0 or 1.
             int stereoSync = GlobalParameter.Instance.MicrophoneParameters[index].MicStereoSync == 0 ? 1 : 0;
             tmpData[mIndex] = (byte)stereoSync;
-            tmpData[mIndex + 1] = (byte)0;
+            tmpData[mIndex + 1] = 0;
             //混响开关
             mIndex = 28;
             // ByBass becomes 1 or 0 at offset 28, again with an explicit zero high byte.
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.AllEQParam[index2].ByBass == true ? 1 : 0);
-            tmpData[mIndex + 1] = (byte)0;
+            tmpData[mIndex + 1] = 0;
             //20段参数初始化
             for (int i = 0; i < 20; i++)
             {
@@ -445,15 +445,15 @@ namespace BlankApp.Common
                 mIndex = 32 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 mIndex = 34 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 mIndex = 36 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 mIndex = 38 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
@@ -491,7 +491,7 @@ namespace BlankApp.Common
             //回声直达音量
             data = (ushort)GlobalParameter.Instance.Effect1Parameters[index].EchoDirectSound;
             tmpData[mIndex] = (byte)(data & 0xff);
-            tmpData[mIndex + 1] = (byte)((int)(data) >> 8);
+            tmpData[mIndex + 1] = (byte)(data >> 8);
             mIndex = 6;
             //回声直达气压
             data = (ushort)GlobalParameter.Instance.Effect1Parameters[index].EchoDirectSoundPhase;
@@ -571,15 +571,15 @@ namespace BlankApp.Common
                 mIndex = 30 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 mIndex = 32 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 mIndex = 34 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 mIndex = 36 + 10 * i;
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
@@ -656,7 +656,7 @@ namespace BlankApp.Common
             mIndex = 20;
             // ByBass is stored as 1 or 0 with an explicit zero high byte.
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.AllEQParam[audioChannels].ByBass ? 1 : 0);
-            tmpData[mIndex + 1] = (byte)0;
+            tmpData[mIndex + 1] = 0;
             //7段参数初始化,根据DSP的要求去掉两个高弓形参数，7段参数
             for (int i = 0; i < 7; i++)
             {
@@ -670,15 +670,15 @@ namespace BlankApp.Common
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
                 mIndex = 26 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
                 mIndex = 28 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
                 mIndex = 30 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8);
             }
@@ -703,7 +703,7 @@ namespace BlankApp.Common
 
             //左或右声道音乐音量
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].MusicVolume & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].MusicVolume) >> 8);
+            tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.OutPutParameters[index].MusicVolume >> 8);
             mIndex = 2;
             //左或右声道音乐气压
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].MusicPhase & 0xff);
@@ -711,7 +711,7 @@ namespace BlankApp.Common
             mIndex = 4;
             //左或右声道直达音量
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].DirectSoundVolume & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].DirectSoundVolume) >> 8);
+            tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.OutPutParameters[index].DirectSoundVolume >> 8);
             mIndex = 6;
             //左或右声道直达气压
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].DirectSoundPhase & 0xff);
@@ -719,7 +719,7 @@ namespace BlankApp.Common
             mIndex = 8;
             //回声A音量
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].EchoAVolume & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].EchoAVolume) >> 8);
+            tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.OutPutParameters[index].EchoAVolume >> 8);
             mIndex = 10;
             //回声A气压
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].EchoAPhase & 0xff);
@@ -727,7 +727,7 @@ namespace BlankApp.Common
             mIndex = 12;
             //回声B音量
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].EchoBVolume & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].EchoBVolume) >> 8);
+            tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.OutPutParameters[index].EchoBVolume >> 8);
             mIndex = 14;
             //回声B气压
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].EchoBPhase & 0xff);
@@ -735,7 +735,7 @@ namespace BlankApp.Common
             mIndex = 16;
             //混响音量
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].ReverbVolume & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].ReverbVolume) >> 8);
+            tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.OutPutParameters[index].ReverbVolume >> 8);
             mIndex = 18;
             //混响压力
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].ReverbPhase & 0xff);
@@ -747,16 +747,16 @@ namespace BlankApp.Common
             // to the even neighbour. For example, 1.25 gives 12.5 and is stored as 12, while 3.75
             // gives 37.5 and is stored as 38.
             tmpData[mIndex] = (byte)(data & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(data) >> 8);
+            tmpData[mIndex + 1] = (byte)(data >> 8);
 
             mIndex = 22;
-            tmpData[mIndex] = (byte)((int)(GlobalParameter.Instance.OutPutParameters[index].Mute) & 0xff);
-            tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].Mute) >> 8);
+            tmpData[mIndex] = (byte)(GlobalParameter.Instance.OutPutParameters[index].Mute & 0xff);
+            tmpData[mIndex + 1] = (byte)(GlobalParameter.Instance.OutPutParameters[index].Mute >> 8);
             // 限幅器启动电平
             mIndex = 24;
             // The limiter level is shifted by 14 here, so -14 gives 0 and 0 gives 14. The
             // microphone channels shift by 34 instead.
-            tmpData[mIndex] = (byte)((int)(GlobalParameter.Instance.OutPutParameters[index].LimiterStartupLevel + 14) & 0xff);
+            tmpData[mIndex] = (byte)((GlobalParameter.Instance.OutPutParameters[index].LimiterStartupLevel + 14) & 0xff);
             tmpData[mIndex + 1] = (byte)((ushort)(GlobalParameter.Instance.OutPutParameters[index].LimiterStartupLevel + 14) >> 8);
 
             // 限幅器启动时间
@@ -764,20 +764,20 @@ namespace BlankApp.Common
             // The limiter times and ratio are read into ushort locals, so each already fits the
             // two bytes written for it.
             ushort LimiterStartTime = GlobalParameter.Instance.OutPutParameters[index].LimiterStartTime;
-            tmpData[mIndex] = (byte)((int)(LimiterStartTime) & 0xff);
-            tmpData[mIndex + 1] = (byte)(((ushort)(LimiterStartTime) >> 8) & 0xff);
+            tmpData[mIndex] = (byte)(LimiterStartTime & 0xff);
+            tmpData[mIndex + 1] = (byte)((LimiterStartTime >> 8) & 0xff);
 
             // 限幅器释放时间
             mIndex = 28;
             ushort LimiterRealseTime = GlobalParameter.Instance.OutPutParameters[index].LimiterRealseTime;
-            tmpData[mIndex] = (byte)((int)(LimiterRealseTime) & 0xff);
-            tmpData[mIndex + 1] = (byte)((((ushort)(LimiterRealseTime) >> 8) & 0xff));
+            tmpData[mIndex] = (byte)(LimiterRealseTime & 0xff);
+            tmpData[mIndex + 1] = (byte)((LimiterRealseTime >> 8) & 0xff);
 
             // 限幅器压缩比
             mIndex = 30;
             ushort LimiterCompressionRatio = GlobalParameter.Instance.OutPutParameters[index].LimiterCompressionRatio;
-            tmpData[mIndex] = (byte)((int)(LimiterCompressionRatio) & 0xff);
-            tmpData[mIndex + 1] = (byte)((((ushort)(LimiterCompressionRatio) >> 8) & 0xff));
+            tmpData[mIndex] = (byte)(LimiterCompressionRatio & 0xff);
+            tmpData[mIndex + 1] = (byte)((LimiterCompressionRatio >> 8) & 0xff);
 
             // 低通切点类型
             mIndex = 32;
@@ -791,24 +791,24 @@ namespace BlankApp.Common
             // The cutoff is the FindClosestIndex result against FreqTable, narrowed to ushort
             // before it is split.
             ushort L_VAL = (ushort)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].L_VAL, ValuesTab.FreqTable);
-            tmpData[mIndex] = (byte)((int)(L_VAL) & 0xff);
-            tmpData[mIndex + 1] = (byte)(((ushort)(L_VAL) >> 8) & 0xff);
+            tmpData[mIndex] = (byte)(L_VAL & 0xff);
+            tmpData[mIndex + 1] = (byte)((L_VAL >> 8) & 0xff);
 
             // 高通切点类型
             mIndex = 36;
-            tmpData[mIndex] = (byte)((int)(GlobalParameter.Instance.AllEQParam[index2].HType) & 0xff);
+            tmpData[mIndex] = (byte)(GlobalParameter.Instance.AllEQParam[index2].HType & 0xff);
             tmpData[mIndex + 1] = (byte)(((ushort)(GlobalParameter.Instance.AllEQParam[index2].HType) >> 8) & 0xff);
 
             // 高通截止频率
             mIndex = 38;
             ushort H_VAL = (ushort)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[index2].H_VAL, ValuesTab.FreqTable);
-            tmpData[mIndex] = (byte)((int)(H_VAL) & 0xff);
-            tmpData[mIndex + 1] = (byte)(((ushort)(H_VAL) >> 8) & 0xff);
+            tmpData[mIndex] = (byte)(H_VAL & 0xff);
+            tmpData[mIndex + 1] = (byte)((H_VAL >> 8) & 0xff);
 
             // 混响开关
             mIndex = 40;
             tmpData[mIndex] = (byte)(GlobalParameter.Instance.AllEQParam[index2].ByBass ? 1 : 0);
-            tmpData[mIndex + 1] = (byte)0;
+            tmpData[mIndex + 1] = 0;
 
             // 10段参数初始化
             for (int i = 0; i < 10; i++)
@@ -931,7 +931,7 @@ namespace BlankApp.Common
             // ByBass becomes 1 or 0 at offset 32, and the high byte is written as 0.
             data = (ushort)(GlobalParameter.Instance.AllEQParam[index2].ByBass == true ? 1 : 0);
             tmpData[mIndex] = (byte)(data & 0xff);
-            tmpData[mIndex + 1] = (byte)0;
+            tmpData[mIndex + 1] = 0;
             //3段参数初始化
             for (int i = 0; i < 3; i++)
             {
@@ -991,15 +991,15 @@ namespace BlankApp.Common
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
                 mIndex = 6 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
                 mIndex = 8 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
                 mIndex = 10 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
             }
@@ -1015,15 +1015,15 @@ namespace BlankApp.Common
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
                 mIndex = 36 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels2].GFQT[i].Gain, ValuesTab.EQ_GainTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
                 mIndex = 38 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels2].GFQT[i].QValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels2].GFQT[i].QValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
                 mIndex = 40 + 10 * i;
-                value = (int)GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels2].GFQT[i].SValue, ValuesTab.EQ_QTab);
+                value = GlobalParameter.Instance.FindClosestIndex(GlobalParameter.Instance.AllEQParam[audioChannels2].GFQT[i].SValue, ValuesTab.EQ_QTab);
                 tmpData[mIndex] = (byte)(value & 0xff);
                 tmpData[mIndex + 1] = (byte)(value >> 8 & 0xff);
             }

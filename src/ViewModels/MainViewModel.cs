@@ -1626,7 +1626,7 @@ namespace BlankApp.ViewModels
                         GlobalParameter.Instance.OutPutParameters[item].MusicVolume = OutPutParameters.MusicVolume;
                     }
                     id = 0x0;
-                    sData = (ushort)OutPutParameters.MusicVolume;
+                    sData = OutPutParameters.MusicVolume;
                     break;
                 case "Mic":
                     foreach (var item in indexes)
@@ -1634,7 +1634,7 @@ namespace BlankApp.ViewModels
                         GlobalParameter.Instance.OutPutParameters[item].DirectSoundVolume = OutPutParameters.DirectSoundVolume;
                     }
                     id = 0x02;
-                    sData = (ushort)OutPutParameters.DirectSoundVolume;
+                    sData = OutPutParameters.DirectSoundVolume;
                     break;
                 case "EchoA":
                     foreach (var item in indexes)
@@ -1642,7 +1642,7 @@ namespace BlankApp.ViewModels
                         GlobalParameter.Instance.OutPutParameters[item].EchoAVolume = OutPutParameters.EchoAVolume;
                     }
                     id = 0x04;
-                    sData = (ushort)OutPutParameters.EchoAVolume;
+                    sData = OutPutParameters.EchoAVolume;
                     break;
                 case "EchoB":
                     foreach (var item in indexes)
@@ -1650,7 +1650,7 @@ namespace BlankApp.ViewModels
                         GlobalParameter.Instance.OutPutParameters[item].EchoBVolume = OutPutParameters.EchoBVolume;
                     }
                     id = 0x06;
-                    sData = (ushort)OutPutParameters.EchoBVolume;
+                    sData = OutPutParameters.EchoBVolume;
                     break;
                 case "Reverb":
                     foreach (var item in indexes)
@@ -1658,7 +1658,7 @@ namespace BlankApp.ViewModels
                         GlobalParameter.Instance.OutPutParameters[item].ReverbVolume = OutPutParameters.ReverbVolume;
                     }
                     id = 0x08;
-                    sData = (ushort)OutPutParameters.ReverbVolume;
+                    sData = OutPutParameters.ReverbVolume;
                     break;
                 default:
                     break;

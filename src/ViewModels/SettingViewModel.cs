@@ -2942,7 +2942,7 @@ namespace BlankApp.ViewModels
             if (CommunicationFactory.communication.IsOnline)
             {
                 byte ChannelEnums = 30;
-                byte ParameterId = (byte)0x05;
+                byte ParameterId = 0x05;
                 ushort[] data = PanelLockNewPassWord.Select(c => (ushort)c).ToArray();
                 CommunicationFactory.communication.SendCommand(ChannelEnums, ParameterId, data, ReadWriteEnums.WriteCtl);
                 var msg1 = NLogConfig.Lang == 0 ? "修改密码成功" : "Password modification successful.";

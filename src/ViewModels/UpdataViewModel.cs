@@ -551,7 +551,7 @@ namespace BlankApp.ViewModels
         {
 
             ushort CurrentReceivePacketNum = (ushort)i;
-            ushort numberOfBytesSent = (ushort)1024;
+            ushort numberOfBytesSent = 1024;
             // Only the real bytes are summed, but zero padding adds nothing, so the sum matches
             // the padded block. The ushort cast keeps the low 16 bits: a sum of 70000 becomes 4464
             // (0x1170) and is written as 0x70, 0x11.

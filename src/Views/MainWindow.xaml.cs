@@ -338,7 +338,7 @@ namespace BlankApp.Views
                     // Counts finished PC data sets at 26 steps each plus the steps of the current
                     // one. For example, with LoadPCNum 2, CurrentLoadPcNumber 2 and
                     // PcDownLoadProgres 13, the result is (13 + 26) / 52 * 100 = 75.
-                    double per = ((double)GlobalParameter.Instance.PcDownLoadProgres + ((double)GlobalParameter.Instance.CurrentLoadPcNumber - 1) * 26.0) / ((double)26.0 * (double)GlobalParameter.Instance.LoadPCNum) * 100.0;
+                    double per = (GlobalParameter.Instance.PcDownLoadProgres + ((double)GlobalParameter.Instance.CurrentLoadPcNumber - 1) * 26.0) / (26.0 * GlobalParameter.Instance.LoadPCNum) * 100.0;
                     Application.Current.Dispatcher.BeginInvoke(() =>
                     {
                         if (DialogHost.DialogContent != null)
@@ -351,7 +351,7 @@ namespace BlankApp.Views
                 {
                     // Counts finished hidden sets at 3 steps each plus the steps of the current one
                     // above its start value of 21.
-                    double per = (((double)GlobalParameter.Instance.PcDownLoadProgres - 21) + ((double)GlobalParameter.Instance.CurrentLoadPcNumber - 1) * (double)3) / ((double)3 * (double)GlobalParameter.Instance.LoadPCNum) * 100.0;
+                    double per = ((GlobalParameter.Instance.PcDownLoadProgres - 21) + ((double)GlobalParameter.Instance.CurrentLoadPcNumber - 1) * 3) / (3 * (double)GlobalParameter.Instance.LoadPCNum) * 100.0;
                     Application.Current.Dispatcher.BeginInvoke(() =>
                     {
                         if (DialogHost.DialogContent != null)
