@@ -772,7 +772,7 @@ namespace BlankApp.ViewModels
             {
                 ushort[] data = new ushort[1];
                 data[0] = (ushort)ModeIndex;
-                CommunicationFactory.communication.SendCommand((byte)30, DeviceSettingsParameterId.RecordingScoreInterfaceDisplay, data, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, DeviceSettingsParameterId.RecordingScoreInterfaceDisplay, data, ReadWriteEnums.WriteCtl);
                 var msg1 = NLogConfig.Lang == 0 ? "初始模式设置成功" : "Initial mode setup successful.";
                 var title = string.Empty;
                 MaterialMessageBox.Show(msg1, title);
@@ -2438,10 +2438,9 @@ namespace BlankApp.ViewModels
 
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte ParameterId = 3;
                 ushort[] datas = new ushort[1];
                 datas[0] = (ushort)(LRIndependent ? 0 : 1);
-                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, ParameterId, datas, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.IsShowSync, datas, ReadWriteEnums.WriteCtl);
             }
 
         }
@@ -2941,10 +2940,8 @@ namespace BlankApp.ViewModels
             GlobalParameter.Instance.PassWord = PanelLockNewPassWord;
             if (CommunicationFactory.communication.IsOnline)
             {
-                byte ChannelEnums = 30;
-                byte ParameterId = 0x05;
                 ushort[] data = PanelLockNewPassWord.Select(c => (ushort)c).ToArray();
-                CommunicationFactory.communication.SendCommand(ChannelEnums, ParameterId, data, ReadWriteEnums.WriteCtl);
+                CommunicationFactory.communication.SendCommand(AudioChannels.DeviceSettings, SystemEnums.PanelLockPassword, data, ReadWriteEnums.WriteCtl);
                 var msg1 = NLogConfig.Lang == 0 ? "修改密码成功" : "Password modification successful.";
                 var title = NLogConfig.Lang == 0 ? "成功" : "success";
                 IsEnabledPassword = false;
